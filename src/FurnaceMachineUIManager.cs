@@ -1,0 +1,95 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+public class FurnaceMachineUIManager : MonoBehaviour
+{
+    public Sprite noResourceSelected;
+
+    private Game game;
+    private UIManager uiManager;
+    private GameObject machine;
+
+    private void Awake()
+    {
+        game = GameObject.Find("Game").GetComponent<Game>();
+        uiManager = GameObject.Find("UI").GetComponent<UIManager>();
+        
+    }
+    public void Open(GameObject machine)
+    {
+        this.machine = machine;
+        UpdateUI();
+    }
+
+    public void UpdateUI()
+    {
+        SetMeltInformation();
+        SetMeltQueue();
+        SetTimeAndCost();
+    }
+
+    public void ClearQueueButton()
+    {
+        machine.GetComponent<FurnaceController>().queue.ClearQueue();
+        UpdateUI();
+    }
+
+    private void SetMeltInformation()
+    {
+        Resource resBeingMelted = machine.GetComponent<FurnaceController>().resourceBeingMelted;
+        Transform container = this.transform.GetChild(0);
+        if(resBeingMelted != null)
+        {
+            Resource resourceBeingMelted = ResourceValues.Instance.resources.Where(res => res.id == resBeingMelted.id).FirstOrDefault();
+            Resource resourceResult = ResourceValues.Instance.resources.Where(res => res.fromResource == resBeingMelted.id && res.fromMachine == "FURNACE").FirstOrDefault();
+
+            container.GetChild(0).GetComponent<Image>().sprite = game.resourceSprites.Where(s => s.name == "RESOURCES_" + resourceBeingMelted.id).First();
+            container.GetChild(0).GetChild(0).GetComponent<Text>().text = resourceBeingMelted.name;
+
+            if (resourceResult != null)
+            {
+                container.GetChild(1).GetComponent<Image>().sprite = game.resourceSprites.Where(s => s.name == "RESOURCES_" + resourceResult.id).First();
+                container.GetChild(1).GetChild(0).GetComponent<Text>().text = resourceResult.name;
+            }
+            else
+            {
+                container.GetChild(1).GetComponent<Image>().sprite = game.resourceSprites.Where(s => s.name == "RESOURCES_" + resourceBeingMelted.id).First();
+                container.GetChild(1).GetChild(0).GetComponent<Text>().text = resourceBeingMelted.name;
+            }
+        }
+        else
+        {
+            container.GetChild(0).GetComponent<Image>().sprite = noResourceSelected;
+            container.GetChild(0).GetChild(0).GetComponent<Text>().text = "None";
+            container.GetChild(1).GetComponent<Image>().sprite = noResourceSelected;
+            container.GetChild(1).GetChild(0).GetComponent<Text>().text = "None";
+        }
+    }
+
+    private void SetMeltQueue()
+    {
+        int maximumDisplayeableInQueue = 5;
+        Resource[] resourcesInQueue = machine.GetComponent<MachineQueue>().GetNextResourcesInQueue(5);
+        for (int r = 0; r < maximumDisplayeableInQueue; r++)
+        {
+            if(resourcesInQueue[r] != null)
+            {
+                Resource resource = ResourceValues.Instance.resources.Where(res => res.id == resourcesInQueue[r].id).First();
+                this.transform.GetChild(1).GetChild(r).gameObject.GetComponent<Image>().sprite = game.resourceSprites.Where(s => s.name == "RESOURCES_" + resource.id).First();
+            }
+            else
+            {
+                this.transform.GetChild(1).GetChild(r).gameObject.GetComponent<Image>().sprite = noResourceSelected;
+            }
+        }
+    }
+
+    private void SetTimeAndCost()
+    {
+        MachineController machineController = machine.GetComponent<MachineController>();
+        this.transform.GetChild(2).GetComponent<Text>().text = machineController.electricityCost + "";
+        this.transform.GetChild(3).GetComponent<Text>().text = machineController.actionTime + "s";
+    }
+}

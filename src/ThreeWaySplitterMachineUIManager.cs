@@ -1,0 +1,91 @@
+using TMPro;
+using UnityEngine;
+
+public class ThreeWaySplitterMachineUIManager : MonoBehaviour
+{
+    public GameObject leftTextGameObject;
+    public GameObject rightTextGameObject;
+    public GameObject centerTextGameObject;
+
+    private GameObject machine;
+
+    private TextMeshProUGUI leftText;
+    private TextMeshProUGUI rightText;
+    private TextMeshProUGUI centerText;
+
+    private ThreeWaySplitterController splitterController;
+
+    void Start()
+    {
+        leftText = leftTextGameObject.GetComponent<TextMeshProUGUI>();
+        rightText = rightTextGameObject.GetComponent<TextMeshProUGUI>();
+        centerText = centerTextGameObject.GetComponent<TextMeshProUGUI>();
+    }
+
+    public void Open(GameObject machine)
+    {
+        this.machine = machine;
+
+        splitterController = machine.GetComponent<ThreeWaySplitterController>();
+
+        UpdateUI();
+    }
+
+    public void UpdateUI()
+    {
+        leftText.text = splitterController.oneDirectionLimit.ToString();
+        rightText.text = splitterController.twoDirectionLimit.ToString();
+        centerText.text = splitterController.threeDirectionLimit.ToString();
+    }
+
+    public void ButtonClick(string button)
+    {
+        switch (button)
+        {
+            case "LEFT_TOP":
+                if (splitterController.oneDirectionLimit < 99)
+                {
+                    splitterController.oneDirectionLimit++;
+                }
+
+                break;
+            case "LEFT_BOTTOM":
+                if (splitterController.oneDirectionLimit > 1)
+                {
+                    splitterController.oneDirectionLimit--;
+                }
+
+                break;
+            case "RIGHT_TOP":
+                if (splitterController.twoDirectionLimit < 99)
+                {
+                    splitterController.twoDirectionLimit++;
+                }
+
+                break;
+            case "RIGHT_BOTTOM":
+                if (splitterController.twoDirectionLimit > 1)
+                {
+                    splitterController.twoDirectionLimit--;
+                }
+
+                break;
+            case "CENTER_TOP":
+                if (splitterController.threeDirectionLimit < 99)
+                {
+                    splitterController.threeDirectionLimit++;
+                }
+
+                break;
+            case "CENTER_BOTTOM":
+                if (splitterController.threeDirectionLimit > 1)
+                {
+                    splitterController.threeDirectionLimit--;
+                }
+
+                break;
+        }
+
+        UpdateUI();
+    }
+}

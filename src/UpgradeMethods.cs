@@ -1,0 +1,62 @@
+using UnityEngine;
+using System.Linq;
+
+public static class UpgradeMethods
+{
+    public static void DecreaseElectricityCostByValue(string machineID, float value)
+    {
+        int index = MachineValues.Instance.machines.ToList().FindIndex(m => m.machineID == machineID);
+        MachineValues.Instance.machines[index].electricityCost -= value;
+        SaveValues();
+    }
+
+    public static void DecreaseActionTimeByValue(string machineID, float value)
+    {
+        int index = MachineValues.Instance.machines.ToList().FindIndex(m => m.machineID == machineID);
+        MachineValues.Instance.machines[index].actionTime -= value;
+        SaveValues();
+    }
+
+    public static void IncreaseStarterLimit(int value)
+    {
+        GameObject gameObject = GameObject.Find("Game");
+
+        int starterCount = PlayerPrefs.GetInt("MAX_STARTERS");
+        PlayerPrefs.SetInt("MAX_STARTERS", starterCount + value);
+
+        gameObject.GetComponent<Game>().SetIsMaxStarters(false);
+
+        SaveValues();
+    }
+
+    public static void IncreaseStarterSpawn(int value)
+    {
+        int starterCount = PlayerPrefs.GetInt("STARTER_SPAWN");
+        PlayerPrefs.SetInt("STARTER_SPAWN", starterCount + value);
+
+        SaveValues();
+    }
+
+    public static void IncreaseTransporterLimit(int value)
+    {
+        Game game = GameObject.Find("Game").GetComponent<Game>();
+
+        int transporterInputCount = PlayerPrefs.GetInt("MAX_TRANSPORTER_INPUT");
+        int transporterOutputCount = PlayerPrefs.GetInt("MAX_TRANSPORTER_OUTPUT");
+        PlayerPrefs.SetInt("MAX_TRANSPORTER_INPUT", transporterInputCount + value);
+        PlayerPrefs.SetInt("MAX_TRANSPORTER_OUTPUT", transporterOutputCount + value);
+
+        game.isMaxTransporterInputs = false;
+        game.isMaxTransporterOutputs = false;
+    }
+
+    private static void SaveValues()
+    {
+        GameObject game = GameObject.Find("Game");
+
+        game.GetComponent<Data>().SaveMachineValues();
+        game.GetComponent<Data>().SaveUpgradeValues();
+
+        game.GetComponent<Game>().UpdateMachinesInGameValues();
+    }
+}
