@@ -1,0 +1,81 @@
+/*
+ * Test helper: one start of the game as a player runs it, through the host's scenes and typed
+ * commands, on its own save file. Starting again on the same file stands for a new run of the
+ * program, so the shared *Values records are cleared first, as a new process would have them.
+ */
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Session : IDisposable
+{
+    public readonly string SavePath;
+    public StringWriter Log = new StringWriter();
+    private Commands commands;
+
+    public Session(string savePath = null)
+    {
+        SavePath = savePath ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+        Start();
+    }
+
+    /// <summary>A new run of the program on the same save file: loading screen, then the game.</summary>
+    public void Start()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", SavePath);
+        MachineValues.Reset();
+        UpgradeValues.Reset();
+        ResourceValues.Reset();
+        BlueprintValues.Reset();
+        AssemblyLineValues.Reset();
+        MachineInformationValues.Reset();
+        TransporterLineValues.Reset();
+        Engine.ResetAll();
+        Engine.Output = line => Log.WriteLine(line);
+        commands = new Commands(Log);
+        Scenes.Register();
+        Engine.LoadScene(0);
+        Run("wait 1");
+    }
+
+    /// <summary>Runs the commands and returns what they printed.</summary>
+    public string Run(params string[] lines)
+    {
+        Log = new StringWriter();
+        Engine.Output = line => Log.WriteLine(line);
+        commands = new Commands(Log);
+        foreach (string line in lines)
+        {
+            commands.Execute(line);
+        }
+        return Log.ToString();
+    }
+
+    public string Show() => commands.Show();
+
+    /// <summary>The command that taps the tile at (row, column).</summary>
+    public static string Tap(int row, int column) => string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", column * Scenes.TileSize, -row * Scenes.TileSize);
+
+    public T Get<T>(string path) => Commands.Find(path).GetComponent<T>();
+
+    public Economy Economy => GameObject.Find("Game").GetComponent<Economy>();
+
+    public global::Game Game => GameObject.Find("Game").GetComponent<global::Game>();
+
+    /// <summary>Past the first run's tutorial choice, with the text tutorial read and closed.</summary>
+    public Session Play()
+    {
+        Run("click UI/Panels/TutorialSelection/TextTutorialButton", "click UI/Panels/TextTutorial/CloseButton", "wait 0.1");
+        return this;
+    }
+
+    public void Dispose()
+    {
+        Engine.Quit();
+        File.Delete(SavePath);
+    }
+}
