@@ -219,7 +219,11 @@ public static class Scenes
         switch (id)
         {
             case "STARTER":
-                Add<StarterController>(g, s => s.resourceGameobject = resource);
+                Add<StarterController>(g, s =>
+                {
+                    s.resourceGameobject = resource;
+                    s.spawnQuantity = 1;
+                });
                 SpawnPoints(g);
                 break;
             case "ROLLER":
