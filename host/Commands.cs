@@ -181,6 +181,11 @@ public class Commands
         {
             Walk(root, root.name, s);
         }
+        GameObject covers = GameObject.Find("LockedSpaces");
+        if (covers != null)
+        {
+            s.WriteLine("locked tiles: " + covers.transform.childCount);
+        }
         GameObject[] machines = GameObject.FindGameObjectsWithTag("Machine");
         s.WriteLine("machines: " + machines.Length);
         foreach (GameObject m in machines)

@@ -160,6 +160,7 @@ public class Economy : MonoBehaviour
     {
         modeActionMoneyValue = 0f;
         unlockMoney = 0;
+        CheckIfCanConfirm();
     }
 
     private void CheckIfCanConfirm()
