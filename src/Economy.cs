@@ -160,7 +160,6 @@ public class Economy : MonoBehaviour
     {
         modeActionMoneyValue = 0f;
         unlockMoney = 0;
-        CheckIfCanConfirm();
     }
 
     private void CheckIfCanConfirm()

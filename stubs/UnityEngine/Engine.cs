@@ -93,7 +93,7 @@ namespace UnityEngine
             }
             foreach (GameObject root in roots.ToArray())
             {
-                Refresh(root);
+                Refresh(root, true, true);
             }
         }
 
@@ -307,17 +307,18 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Brings the behaviours of an object (and, when recursive, of its children, children
-        /// first) in line with whether they are active: Awake the first time, then OnEnable or
-        /// OnDisable on each change. While a scene is being built, this waits until it is built.
+        /// Brings the behaviours of an object (and, when recursive, of its children, parents first,
+        /// or children first for a scene that was just loaded) in line with whether they are
+        /// active: Awake the first time, then OnEnable or OnDisable on each change. While a scene
+        /// is being built, this waits until it is built.
         /// </summary>
-        internal static void Refresh(GameObject g, bool recursive = true)
+        internal static void Refresh(GameObject g, bool recursive = true, bool childrenFirst = false)
         {
             if (building)
             {
                 return;
             }
-            foreach (GameObject o in recursive ? Subtree(g, true).ToArray() : new[] { g })
+            foreach (GameObject o in recursive ? Subtree(g, childrenFirst).ToArray() : new[] { g })
             {
                 foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().ToArray())
                 {
