@@ -131,7 +131,7 @@ public class Commands
     {
         Vector2 center = new Vector2(Screen.width / 2f, Screen.height / 2f);
         const int steps = 10;
-        float spacing = 400f;
+        float spacing = 400f + Math.Max(0f, -distance);
         Engine.Frame(Finger(0, center - new Vector2(spacing / 2f, 0f), Vector2.zero, TouchPhase.Began), Finger(1, center + new Vector2(spacing / 2f, 0f), Vector2.zero, TouchPhase.Began));
         for (int i = 1; i <= steps; i++)
         {
