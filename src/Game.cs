@@ -132,6 +132,7 @@ public class Game : MonoBehaviour
             data.LoadUpgradeValues();
             data.LoadBlueprintValues();
             data.LoadAssemblyLineValues();
+            assemblyLineSelected = AssemblyLineValues.Instance.assemblyLines[0];
 
             data.LoadPlayerInfo("OFFLINE");
 
