@@ -26,7 +26,7 @@ public class FurnaceController : MonoBehaviour
     }
 
     private void Update() {
-        if (isBurning && !isPaused) {
+        if (isBurning && !game.assemblyLinePaused) {
             meltTimer += Time.deltaTime;
 
             if (meltTimer >= meltTime) {
