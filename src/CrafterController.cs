@@ -116,6 +116,7 @@ public class CrafterController : MonoBehaviour
         script.SetResource(craftedResource);
         script.Move(moveToPoint.position);
         script.nextMovingToPosition = new Vector3(2, 2, 0);
+        gameObject.GetComponent<MachineController>().SubtractElectricityCost();
         CheckIfCanCraft();
     }
 
