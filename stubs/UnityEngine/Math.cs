@@ -124,7 +124,7 @@ namespace UnityEngine
         private static float Normalize(double radians)
         {
             double degrees = Math.Round(radians * 180.0 / Math.PI, 4) % 360.0;
-            if (degrees < 0)
+            if (degrees <= 0)
             {
                 degrees += 360.0;
             }
