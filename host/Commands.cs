@@ -225,6 +225,10 @@ public class Commands
         {
             s.WriteLine($"  [bar] {path} filled {F(image.fillAmount)}");
         }
+        else if (image != null && image.sprite != null && image.sprite.name.StartsWith("RESOURCES_") && !HasButtonAbove(g))
+        {
+            s.WriteLine($"  [image] {path} {image.sprite.name}");
+        }
         List<Transform> children = g.transform.Cast<Transform>().ToList();
         for (int i = 0; i < children.Count; i++)
         {
