@@ -1,0 +1,303 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 9 to 13 and 22: the production line, the machine panels, routing and pause.</summary>
+public class ProductionTests
+{
+    private const float T = Scenes.TileSize;
+
+    private static void Seen(string shown, params string[] expected)
+    {
+        foreach (string e in expected)
+        {
+            Assert.Contains(e, shown);
+        }
+    }
+
+    /// <summary>The command that presses the button at that path under UI/Panels.</summary>
+    private static string C(string path) => "click UI/Panels/" + path;
+
+    private static Session Rich()
+    {
+        Session s = new Session().Play();
+        s.Economy.totalMoney = 1e6f;
+        return s;
+    }
+
+    /// <summary>Builds the machine (unlocking its type first when locked) on the tiles, through the build list.</summary>
+    private static void Build(Session s, string id, params (int r, int c)[] tiles)
+    {
+        s.Run("click UI/MenuUI/BUILD_BUTTON");
+        Transform list = Commands.Find("UI/Panels/MachineBuildingList/ScrollView/List").transform;
+        int i = Enumerable.Range(0, list.childCount).First(n => list.GetChild(n).GetComponent<MachineBuildListItem>().machineID == id);
+        string row = C("MachineBuildingList/ScrollView/List/#") + i;
+        if (!list.GetChild(i).GetComponent<MachineBuildListItem>().isUnlocked)
+        {
+            s.Run(row);
+        }
+        s.Run(tiles.Select(t => Session.Tap(t.r, t.c)).Prepend(row).Append("click UI/EditFinishButtons/ConfirmEditButton").ToArray());
+    }
+
+    /// <summary>Rotate mode: each tile is tapped quarters times (a quarter turn anticlockwise each).</summary>
+    private static void Turn(Session s, int quarters, params (int r, int c)[] tiles)
+    {
+        s.Run("click UI/MenuUI/MOVE_BUTTON", "click UI/MoveModeButtons/RotateButton");
+        s.Run(tiles.SelectMany(t => Enumerable.Repeat(Session.Tap(t.r, t.c), quarters)).Append("click UI/MoveModeConfirmButton").ToArray());
+    }
+
+    /// <summary>Presses a panel's select button, then the resource list's row with that name.</summary>
+    private static void Choose(Session s, string slot, string name)
+    {
+        s.Run(C(slot));
+        Transform list = Commands.Find("UI/Panels/ResourceSelectionList/ScrollView/List").transform;
+        int i = Enumerable.Range(0, list.childCount).First(n => list.GetChild(n).GetChild(0).GetComponent<TextMeshProUGUI>().text == name);
+        s.Run(C("ResourceSelectionList/ScrollView/List/#") + i);
+    }
+
+    private static void Starter(Session s, int r, int c, string name)
+    {
+        s.Run(Session.Tap(r, c));
+        Choose(s, "StarterMachineUI/Resource", name);
+        s.Run(C("StarterMachineUI/CloseButton"));
+    }
+
+    /// <summary>A resource put down one tile below (r, c), moving up onto that tile.</summary>
+    private static void Drop(Session s, string id, int quantity, int r, int c)
+    {
+        GameObject g = Object.Instantiate(s.Get<Build>("Game").resourceGameObject, new Vector3(c * T, -(r + 1) * T, 0f), Quaternion.identity);
+        ResourceController resource = g.GetComponent<ResourceController>();
+        resource.SetResource(ResourceValues.Instance.GetResource(id), quantity);
+        resource.Move(new Vector3(c * T, -r * T, 0f));
+        resource.nextMovingToPosition = new Vector3(2f, 2f, 0f);
+    }
+
+    [Fact]
+    public void StarterRollerAndSellerEarnTheValueLessTheCostAndElectricity()
+    {
+        using Session s = new Session().Play();
+        Build(s, "STARTER", (2, 0));
+        Build(s, "ROLLER", (1, 0));
+        Build(s, "SELLER", (0, 0));
+        Starter(s, 2, 0, "Iron");
+        Assert.Contains("money: 790 ", s.Show());
+        // Spawn: iron costs 5 and the starter's electricity 2; the roller takes 1; the seller adds 12.
+        Assert.Contains("money: 783 ", s.Run("wait 2.1", "show"));
+        Assert.Contains("money: 794 ", s.Run("wait 1.5", "show"));
+        Assert.Contains("money: 798 ", s.Run("wait 2", "show"));
+        Assert.Matches(new Regex("average: [1-9]"), s.Run("wait 12", "show"));
+    }
+
+    [Fact]
+    public void LinesFacingEveryWaySellWhatTheirStarterSpawns()
+    {
+        using Session s = new Session().Play();
+        Build(s, "STARTER", (1, 2), (3, 5), (5, 0));
+        Build(s, "ROLLER", (1, 1), (4, 5), (5, 1));
+        Build(s, "SELLER", (1, 0), (5, 5), (5, 2));
+        Turn(s, 1, (1, 2), (1, 1));
+        Turn(s, 2, (3, 5), (4, 5));
+        Turn(s, 3, (5, 0), (5, 1));
+        Starter(s, 1, 2, "Iron");
+        Starter(s, 3, 5, "Iron");
+        Starter(s, 5, 0, "Iron");
+        float before = s.Economy.totalMoney;
+        s.Run("wait 3.5");
+        Assert.Equal(before + 3 * (12 - 5 - 2 - 1), s.Economy.totalMoney);
+    }
+
+    [Fact]
+    public void StarterPanelPicksAndClearsTheResourceAndStepsTheSpawnQuantityWithinItsLimit()
+    {
+        using Session s = new Session().Play();
+        PlayerPrefs.SetInt("STARTER_SPAWN", 2);
+        Build(s, "STARTER", (2, 0));
+        Build(s, "ROLLER", (1, 0));
+        Build(s, "SELLER", (0, 0));
+        string panel = s.Run(Session.Tap(2, 0), "show");
+        Seen(panel, "StarterMachineUI/Resource \"Select\"", "StarterMachineUI/ElectricityCost: \"2\"", "StarterMachineUI/ActionTime: \"2s\"");
+        Choose(s, "StarterMachineUI/Resource", "Gold");
+        Assert.Contains("StarterMachineUI/Resource \"Gold\"", s.Show());
+        string up = C("StarterMachineUI/SpawnQuantity/UpButton"), down = C("StarterMachineUI/SpawnQuantity/DownButton");
+        Assert.Contains("Quantity: \"2\"", s.Run(up, up, "show"));
+        Assert.Contains("Quantity: \"1\"", s.Run(down, down, "show"));
+        s.Run(up, C("StarterMachineUI/CloseButton"), "wait 2.1");
+        Assert.Contains("GOLD x2", s.Show());
+        // One spawn of two: the cost 10 and electricity 2 once, the roller 1, and the seller 2 x 25.
+        s.Run("wait 1.5");
+        Assert.Equal(790f - 10 - 2 - 1 + 50, s.Economy.totalMoney);
+
+        s.Run(Session.Tap(2, 0));
+        Choose(s, "StarterMachineUI/Resource", "None");
+        Assert.Contains("StarterMachineUI/Resource \"Select\"", s.Show());
+        float money = s.Economy.totalMoney;
+        Assert.Contains("resources on the floor: 0", s.Run(C("StarterMachineUI/CloseButton"), "wait 3", "show"));
+        Assert.Equal(money, s.Economy.totalMoney);
+    }
+
+    [Fact]
+    public void CutterPanelShowsItsWorkAndQueueAndClearsTheQueue()
+    {
+        using Session s = Rich();
+        Build(s, "STARTER", (3, 0));
+        Build(s, "CUTTER", (2, 0));
+        Build(s, "ROLLER", (1, 0));
+        Starter(s, 3, 0, "Iron");
+        string panel = s.Run("wait 2.4", Session.Tap(2, 0), "wait 2", "show");
+        Seen(panel, "Input/Name: \"Iron\"", "Output/Name: \"Iron Gear\"", "Queue/Slot1 RESOURCES_IRON", "ElectricityCost: \"3\"", "ActionTime: \"3s\"");
+        Assert.DoesNotContain("Queue/Slot1", s.Run(C("CutterMachineUI/ClearQueueButton"), "show"));
+        Assert.Contains("IRON_GEAR x1", s.Run(C("CutterMachineUI/CloseButton"), "wait 1.2", "show"));
+    }
+
+    [Fact]
+    public void TransformingMachinesMakeTheirFormOfABasicResourceAndPassAnythingElse()
+    {
+        using Session s = Rich();
+        Build(s, "STARTER", (3, 0), (3, 1), (3, 2), (3, 3), (4, 4));
+        Build(s, "CUTTER", (2, 0), (3, 4));
+        Build(s, "WIRE_DRAWER", (2, 1));
+        Build(s, "FURNACE", (2, 2), (2, 4));
+        Build(s, "HYDRAULIC_PRESS", (2, 3));
+        Starter(s, 3, 0, "Iron");
+        Starter(s, 3, 1, "Gold");
+        Starter(s, 3, 2, "Copper");
+        Starter(s, 3, 3, "Aluminium");
+        Starter(s, 4, 4, "Iron");
+        string made = s.Run("wait 5.8", "show");
+        Seen(made, "IRON_GEAR x1 at (0, -2.88)", "GOLD_WIRE x1 at (1.92, -2.88)", "COPPER_LIQUID x1 at (3.84, -2.88)", "ALUMINIUM_PLATE x1 at (5.76, -2.88)");
+        // The second furnace is fed the first cutter's gear and sends it on as it is.
+        string passed = s.Run("wait 4", "show");
+        Assert.Contains("IRON_GEAR x1 at (7.68, -2.88)", passed);
+        Assert.DoesNotContain("IRON_LIQUID", passed);
+    }
+
+    [Fact]
+    public void PauseStopsSpawningAndProcessingUntilResumed()
+    {
+        using Session s = Rich();
+        Build(s, "STARTER", (3, 0));
+        Build(s, "FURNACE", (2, 0));
+        Starter(s, 3, 0, "Gold");
+        s.Run("wait 2.5", "click UI/PauseButton");
+        float money = s.Economy.totalMoney;
+        Assert.Contains("resources on the floor: 0", s.Run("wait 5", "show"));
+        Assert.Equal(money, s.Economy.totalMoney);
+        Assert.Contains("GOLD_LIQUID x1", s.Run("click UI/PauseButton", "wait 3", "show"));
+        Assert.True(s.Economy.totalMoney < money);
+    }
+
+    [Fact]
+    public void CrafterPanelPicksAnUnlockedBlueprintAndTheCrafterMakesItFromCollectedInputs()
+    {
+        using Session s = Rich();
+        Build(s, "STARTER", (4, 0), (1, 1));
+        Build(s, "WIRE_DRAWER", (3, 0));
+        Build(s, "ROLLER", (2, 0));
+        Build(s, "CRAFTER", (1, 0));
+        Turn(s, 1, (1, 1));
+        Assert.Contains("Blueprint/Result \"Select\"", s.Run(Session.Tap(1, 0), "show"));
+        string list = s.Run(C("CrafterMachineUI/Blueprint/Result"), "show");
+        Seen(list, "List/#0 \"0 | None | 0 | None | 0 | None | None\"", "List/#1 \"2 | Copper Wire | 1 | Gold | 0 | None | Circuit\"");
+        Assert.DoesNotContain("List/#2", list);
+        Seen(s.Run(C("BlueprintSelectionList/ScrollView/List/#1"), "show"), "Result \"Circuit\"", "Requirement1/Name: \"Copper Wire\"");
+        s.Run(C("CrafterMachineUI/CloseButton"));
+        Starter(s, 4, 0, "Copper");
+        Starter(s, 1, 1, "Gold");
+        Assert.Contains("CIRCUIT x1 at (0, -0.96)", s.Run("wait 16", "show"));
+        Assert.Contains("Inventory/#0/Image RESOURCES_GOLD", s.Run(Session.Tap(1, 0), "show"));
+        Assert.DoesNotContain("Inventory/#", s.Run(C("CrafterMachineUI/ClearInventoryButton"), "show"));
+    }
+
+    [Fact]
+    public void CrafterWaitsForEveryRequirementThenUsesThemAndPaysItsElectricity()
+    {
+        using Session s = Rich();
+        Build(s, "CRAFTER", (1, 1));
+        CrafterController crafter = GameObject.FindGameObjectsWithTag("Machine").Single().GetComponent<CrafterController>();
+        crafter.SelectBlueprint(BlueprintValues.Instance.blueprints.First(b => b.Result.id == "CIRCUIT"));
+        Drop(s, "COPPER_WIRE", 1, 1, 1);
+        Drop(s, "GOLD", 3, 1, 1);
+        s.Run("wait 6");
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Resource"));
+        float money = s.Economy.totalMoney;
+        Drop(s, "COPPER_WIRE", 1, 1, 1);
+        Assert.Contains("CIRCUIT x1 at (1.92, -0.96)", s.Run("wait 6.2", "show"));
+        Assert.Equal(money - 5, s.Economy.totalMoney);
+        Assert.Equal("GOLD", crafter.inventory.inventory.Single().id);
+        Assert.Equal(2, crafter.inventory.inventory.Single().quantity);
+    }
+
+    [Fact]
+    public void SelectorPanelsSendTheChosenResourcesAsideAndTheRestAhead()
+    {
+        using Session s = Rich();
+        Build(s, "STARTER", (4, 1), (3, 2));
+        Build(s, "ROLLER", (3, 1));
+        Build(s, "SELECTOR_LEFT", (2, 1));
+        Build(s, "SELECTOR_MULTI", (4, 4));
+        Turn(s, 1, (3, 2));
+        s.Run(Session.Tap(2, 1));
+        Choose(s, "LeftSelectorMachineUI/Resource", "Iron");
+        Assert.Contains("LeftSelectorMachineUI/Resource \"Iron\"", s.Run("show", C("LeftSelectorMachineUI/CloseButton")));
+        s.Run(Session.Tap(4, 4));
+        Choose(s, "MultiSelectorMachineUI/LeftResource", "Iron");
+        Choose(s, "MultiSelectorMachineUI/RightResource", "Gold");
+        Seen(s.Run("show", C("MultiSelectorMachineUI/CloseButton")), "LeftResource \"Iron\"", "RightResource \"Gold\"");
+        Starter(s, 4, 1, "Iron");
+        Starter(s, 3, 2, "Gold");
+        foreach (string id in new[] { "IRON", "GOLD", "COPPER" })
+        {
+            Drop(s, id, 1, 4, 4);
+        }
+        Seen(s.Run("wait 5", "show"), "IRON x1 at (0.96, -3.84)", "GOLD x1 at (1.92, -2.88)", "IRON x1 at (6.72, -7.68)", "GOLD x1 at (8.64, -7.68)", "COPPER x1 at (7.68, -6.72)");
+    }
+
+    [Fact]
+    public void SplittersDivideTheFlowByTheCountsSetInTheirPanels()
+    {
+        using Session s = Rich();
+        Build(s, "SPLITTER", (2, 1));
+        Build(s, "THREE_WAY_SPLITTER", (2, 4));
+        Build(s, "SPLITTER_LEFT", (4, 1));
+        Build(s, "SPLITTER_RIGHT", (4, 4));
+        Seen(s.Run(Session.Tap(2, 1), C("SplitterMachineUI/RightUp"), C("SplitterMachineUI/LeftDown"), "show"), "LeftCount: \"1\"", "RightCount: \"2\"");
+        s.Run(C("SplitterMachineUI/CloseButton"), Session.Tap(2, 4), C("ThreeWaySplitterMachineUI/CenterUp"), C("ThreeWaySplitterMachineUI/CloseButton"));
+        Drop(s, "IRON", 3, 2, 1);
+        Drop(s, "IRON", 4, 2, 4);
+        Drop(s, "IRON", 2, 4, 1);
+        Drop(s, "IRON", 2, 4, 4);
+        Seen(s.Run("wait 1.5", "show"), "IRON x2 at (2.88, -3.84)", "IRON x1 at (0.96, -3.84)", "IRON x1 at (8.64, -3.84)", "IRON x1 at (6.72, -3.84)", "IRON x2 at (7.68, -2.88)", "IRON x1 at (1.92, -6.72)", "IRON x1 at (0.96, -7.68)", "IRON x1 at (7.68, -6.72)", "IRON x1 at (8.64, -7.68)");
+    }
+
+    [Fact]
+    public void TimedRollerTurnsRoundEverySetNumberOfSeconds()
+    {
+        using Session s = Rich();
+        Build(s, "TIMED_ROLLER", (2, 1));
+        string down = C("TimedRollerMachineUI/DownButton");
+        Assert.Contains("TimedRollerMachineUI/Duration: \"5\"", s.Run(Session.Tap(2, 1), "show"));
+        Assert.Contains("TimedRollerMachineUI/Duration: \"2\"", s.Run(down, down, down, "show", C("TimedRollerMachineUI/CloseButton")));
+        Assert.Contains("TIMED_ROLLER row 2 col 1 rotation 0 ", s.Run("wait 1.5", "show"));
+        Assert.Contains("TIMED_ROLLER row 2 col 1 rotation 180 ", s.Run("wait 1", "show"));
+        Assert.Contains("TIMED_ROLLER row 2 col 1 rotation 0 ", s.Run("wait 2", "show"));
+    }
+
+    [Fact]
+    public void ArmsLiftAResourceTurnHalfRoundAndPutItDownOnTheFarSide()
+    {
+        using Session s = Rich();
+        Build(s, "ROBOTIC_ARM", (2, 1));
+        Build(s, "FILTERED_ROBOTIC_ARM", (2, 4));
+        s.Run(Session.Tap(2, 4));
+        Choose(s, "FilteredRoboticArmMachineUI/Resource", "Gold");
+        Assert.Contains("FilteredRoboticArmMachineUI/Resource \"Gold\"", s.Run("show", C("FilteredRoboticArmMachineUI/CloseButton")));
+        Drop(s, "IRON", 1, 2, 1);
+        Drop(s, "IRON", 1, 2, 4);
+        Assert.Matches(new Regex("ROBOTIC_ARM row 2 col 1 rotation [1-9]"), s.Run("wait 0.3", "show"));
+        s.Run("wait 0.7");
+        Drop(s, "GOLD", 1, 2, 4);
+        Seen(s.Run("wait 1", "show"), "ROBOTIC_ARM row 2 col 1 rotation 0 ", "IRON x1 at (1.92, -2.88)", "IRON x1 at (7.68, -3.84)", "GOLD x1 at (7.68, -2.88)");
+    }
+}
