@@ -239,6 +239,8 @@ public class Build : MonoBehaviour
             ResourceController resourceController = resource.GetComponent<ResourceController>();
             resourceController.SetResource(resourceInfo.Resource);
             resourceController.SetSpriteBasedOnQuantity();
+            resourceController.Move(moveToPoint);
+            resourceController.nextMovingToPosition = nextMoveToPoint;
         }
     }
 }
