@@ -9,7 +9,7 @@ public class SettingsUIManager : MonoBehaviour
     public Sprite onSprite;
     public Sprite offSprite;
 
-    private bool isSoundOn;
+    private bool isSoundOn = true;
     private GameObject soundButton;
     private AudioSource audioSource;
 
