@@ -1,7 +1,6 @@
 /*
- * Jobs 1, 19 and 21: the loading screen, saving and loading across starts with the money earned
- * away and its two-times ad, going to the background, the periodic save, the sound setting and the
- * restart question; then the rules these rest on.
+ * Jobs 1, 19 and 21: loading screen, save and load with the money earned away, background,
+ * periodic save, sound and restart; then the rules these rest on.
  */
 using System;
 using System.Collections.Generic;
@@ -12,8 +11,9 @@ using Xunit;
 
 public class SaveLoadTests
 {
-    private const string List = "click UI/Panels/MachineBuildingList/ScrollView/List/#";
-    private const string Pick = "click UI/Panels/ResourceSelectionList/ScrollView/List/#";
+    private const string P = "click UI/Panels/";
+    private const string List = P + "MachineBuildingList/ScrollView/List/#";
+    private const string Pick = P + "ResourceSelectionList/ScrollView/List/#";
     private const string Confirm = "click UI/EditFinishButtons/ConfirmEditButton";
 
     private static string[] Build(int row, int column, params string[] rows)
@@ -21,7 +21,7 @@ public class SaveLoadTests
         return new[] { "click UI/MenuUI/BUILD_BUTTON" }.Concat(rows.Select(r => List + r)).Concat(new[] { Session.Tap(row, column), Confirm }).ToArray();
     }
 
-    /// <summary>Starter at (3, 2), roller above it, and a seller above that when asked; the starter makes iron.</summary>
+    /// <summary>An iron starter at (3, 2), a roller above it, then a seller if asked.</summary>
     private static void IronLine(Session s, bool seller)
     {
         s.Run(Build(3, 2, "0"));
@@ -30,7 +30,7 @@ public class SaveLoadTests
         {
             s.Run(Build(1, 2, "2"));
         }
-        s.Run(Session.Tap(3, 2), "click UI/Panels/StarterMachineUI/Resource", Pick + "1", "click UI/Panels/StarterMachineUI/CloseButton");
+        s.Run(Session.Tap(3, 2), P + "StarterMachineUI/Resource", Pick + "1", P + "StarterMachineUI/CloseButton");
     }
 
     /// <summary>Moves the last save's time back, as if the player had been away that long.</summary>
@@ -66,7 +66,7 @@ public class SaveLoadTests
         Assert.InRange(s.Economy.totalMoney, money + earned - 30, money + earned + 30);
 
         float before = s.Economy.totalMoney;
-        s.Run("click UI/Panels/OfflineMoneyGained/TwoTimesButton");
+        s.Run(P + "OfflineMoneyGained/TwoTimesButton");
         Assert.InRange(s.Economy.totalMoney - before, earned - 10, earned + 15);
         Assert.DoesNotContain("OfflineMoneyGained", s.Show());
     }
@@ -115,7 +115,7 @@ public class SaveLoadTests
         using Session s = new Session();
         s.Play();
         IronLine(s, false);
-        s.Run("wait 4.6", Session.Tap(3, 2), "click UI/Panels/StarterMachineUI/Resource", Pick + "0", "click UI/Panels/StarterMachineUI/CloseButton", "wait 1");
+        s.Run("wait 4.6", Session.Tap(3, 2), P + "StarterMachineUI/Resource", Pick + "0", P + "StarterMachineUI/CloseButton", "wait 1");
         string pile = "resources on the floor: 1\n  IRON x2 at (3.84, -2.88)\n";
         Assert.EndsWith(pile, s.Show().Replace("\r", ""));
         s.Run("quit");
@@ -150,6 +150,8 @@ public class SaveLoadTests
         Assert.InRange(times[1] - times[0], s.Game.saveTime - 0.03f, s.Game.saveTime + 0.03f);
     }
 
+    private static string Of<T>(GameObject m, Func<T, string> part) => m.GetComponent<T>() is T c ? " " + part(c) : "";
+
     /// <summary>Every machine with its settings, and everything unlocked, as the scripts hold them.</summary>
     private static string State()
     {
@@ -158,16 +160,16 @@ public class SaveLoadTests
         {
             MachineController c = m.GetComponent<MachineController>();
             string line = $"{c.machineId} {c.gameGridPosition} {Math.Round(m.transform.eulerAngles.z)}";
-            line += m.GetComponent<StarterController>() is StarterController st ? $" {(st.isResourceSelected ? st.resourceSelected.id : "-")} x{st.spawnQuantity}" : "";
-            line += m.GetComponent<MachineQueue>() is MachineQueue q ? $" queue {q.QueueSize()}" : "";
-            line += m.GetComponent<CrafterController>() is CrafterController cr ? $" {cr.blueprintBeingCrafted?.Result.id} {string.Join(",", cr.inventory.inventory.Select(r => r.id + r.quantity))}" : "";
-            line += m.GetComponent<SplitterController>() is SplitterController sp ? $" {sp.oneDirectionLimit}/{sp.twoDirectionLimit}" : "";
-            line += m.GetComponent<ThreeWaySplitterController>() is ThreeWaySplitterController t ? $" {t.oneDirectionLimit}/{t.twoDirectionLimit}/{t.threeDirectionLimit}" : "";
-            line += m.GetComponent<SelectorController>() is SelectorController se ? $" {se.resourceToSelect?.id}" : "";
-            line += m.GetComponent<SelectorMultiController>() is SelectorMultiController mu ? $" {mu.leftResourceToSelect?.id}/{mu.rightResourceToSelect?.id}" : "";
-            line += m.GetComponent<FilteredRoboticArmController>() is FilteredRoboticArmController f ? $" {f.resourceToSelect?.id}" : "";
-            line += m.GetComponent<TimedRollerController>() is TimedRollerController tr ? $" {tr.duration}s" : "";
-            line += m.GetComponent<TransporterController>() is TransporterController tc ? $" id {tc.id}" : "";
+            line += Of<StarterController>(m, st => $"{(st.isResourceSelected ? st.resourceSelected.id : "-")} x{st.spawnQuantity}");
+            line += Of<MachineQueue>(m, q => $"queue {q.QueueSize()}");
+            line += Of<CrafterController>(m, cr => $"{cr.blueprintBeingCrafted?.Result.id} {string.Join(",", cr.inventory.inventory.Select(r => r.id + r.quantity))}");
+            line += Of<SplitterController>(m, sp => $"{sp.oneDirectionLimit}/{sp.twoDirectionLimit}");
+            line += Of<ThreeWaySplitterController>(m, t => $"{t.oneDirectionLimit}/{t.twoDirectionLimit}/{t.threeDirectionLimit}");
+            line += Of<SelectorController>(m, se => $"{se.resourceToSelect?.id}");
+            line += Of<SelectorMultiController>(m, mu => $"{mu.leftResourceToSelect?.id}/{mu.rightResourceToSelect?.id}");
+            line += Of<FilteredRoboticArmController>(m, f => $"{f.resourceToSelect?.id}");
+            line += Of<TimedRollerController>(m, tr => $"{tr.duration}s");
+            line += Of<TransporterController>(m, tc => $"id {tc.id}");
             lines.Add(line);
         }
         lines.Sort();
@@ -186,8 +188,8 @@ public class SaveLoadTests
         using Session s = new Session();
         s.Play();
         s.Economy.totalMoney = 1e9f;
-        s.Run("click UI/MenuUI/UPGRADE_BUTTON", "click UI/Panels/UpgradeList/ScrollView/List/#6", "click UI/Panels/UpgradeList/CloseButton");
-        s.Run("click UI/MenuUI/BLUEPRINT_BUTTON", "click UI/Panels/BlueprintList/ScrollView/List/#0", "click UI/Panels/BlueprintList/CloseButton");
+        s.Run("click UI/MenuUI/UPGRADE_BUTTON", P + "UpgradeList/ScrollView/List/#6", P + "UpgradeList/CloseButton");
+        s.Run("click UI/MenuUI/BLUEPRINT_BUTTON", P + "BlueprintList/ScrollView/List/#0", P + "BlueprintList/CloseButton");
         s.Run(Build(5, 0, "0"));
         s.Run(Build(5, 2, "0"));
         s.Run(Build(5, 4, "0"));
@@ -203,20 +205,20 @@ public class SaveLoadTests
         s.Run(Build(0, 2, "16", "16"));
         s.Run(Build(2, 1, "12", "12"));
         s.Run(Build(2, 3, "17", "17"));
-        string starter = "click UI/Panels/StarterMachineUI/";
+        string starter = P + "StarterMachineUI/";
         s.Run(Session.Tap(5, 4), starter + "SpawnQuantity/UpButton", starter + "Resource", Pick + "3", starter + "CloseButton");
         s.Run(Session.Tap(5, 0), starter + "Resource", Pick + "1", starter + "CloseButton");
         s.Run(Session.Tap(5, 2), starter + "Resource", Pick + "2", starter + "CloseButton");
-        s.Run(Session.Tap(4, 2), "click UI/Panels/CrafterMachineUI/Blueprint/Result", "click UI/Panels/BlueprintSelectionList/ScrollView/List/#2", "click UI/Panels/CrafterMachineUI/CloseButton");
-        s.Run(Session.Tap(1, 1), "click UI/Panels/SplitterMachineUI/LeftUp", "click UI/Panels/SplitterMachineUI/LeftUp", "click UI/Panels/SplitterMachineUI/RightUp", "click UI/Panels/SplitterMachineUI/CloseButton");
-        s.Run(Session.Tap(1, 2), "click UI/Panels/LeftSelectorMachineUI/Resource", Pick + "2", "click UI/Panels/LeftSelectorMachineUI/CloseButton");
-        s.Run(Session.Tap(1, 4), "click UI/Panels/MultiSelectorMachineUI/LeftResource", Pick + "1", "click UI/Panels/MultiSelectorMachineUI/RightResource", Pick + "4", "click UI/Panels/MultiSelectorMachineUI/CloseButton");
-        s.Run(Session.Tap(0, 0), "click UI/Panels/ThreeWaySplitterMachineUI/CenterUp", "click UI/Panels/ThreeWaySplitterMachineUI/LeftUp", "click UI/Panels/ThreeWaySplitterMachineUI/CloseButton");
-        s.Run(Session.Tap(0, 1), "click UI/Panels/TimedRollerMachineUI/UpButton", "click UI/Panels/TimedRollerMachineUI/CloseButton");
-        s.Run(Session.Tap(0, 2), "click UI/Panels/FilteredRoboticArmMachineUI/Resource", Pick + "5", "click UI/Panels/FilteredRoboticArmMachineUI/CloseButton");
+        s.Run(Session.Tap(4, 2), P + "CrafterMachineUI/Blueprint/Result", P + "BlueprintSelectionList/ScrollView/List/#2", P + "CrafterMachineUI/CloseButton");
+        s.Run(Session.Tap(1, 1), P + "SplitterMachineUI/LeftUp", P + "SplitterMachineUI/LeftUp", P + "SplitterMachineUI/RightUp", P + "SplitterMachineUI/CloseButton");
+        s.Run(Session.Tap(1, 2), P + "LeftSelectorMachineUI/Resource", Pick + "2", P + "LeftSelectorMachineUI/CloseButton");
+        s.Run(Session.Tap(1, 4), P + "MultiSelectorMachineUI/LeftResource", Pick + "1", P + "MultiSelectorMachineUI/RightResource", Pick + "4", P + "MultiSelectorMachineUI/CloseButton");
+        s.Run(Session.Tap(0, 0), P + "ThreeWaySplitterMachineUI/CenterUp", P + "ThreeWaySplitterMachineUI/LeftUp", P + "ThreeWaySplitterMachineUI/CloseButton");
+        s.Run(Session.Tap(0, 1), P + "TimedRollerMachineUI/UpButton", P + "TimedRollerMachineUI/CloseButton");
+        s.Run(Session.Tap(0, 2), P + "FilteredRoboticArmMachineUI/Resource", Pick + "5", P + "FilteredRoboticArmMachineUI/CloseButton");
         s.Run("click UI/MenuUI/MOVE_BUTTON", "click UI/MoveModeButtons/RotateButton", Session.Tap(2, 1), "click UI/MoveModeConfirmButton");
         s.Run("click UI/MenuUI/UNLOCK_BUTTON", Session.Tap(6, 0), Session.Tap(6, 1), Confirm);
-        string lines = "click UI/Panels/AssemblyLineList/";
+        string lines = P + "AssemblyLineList/";
         s.Run("click UI/MenuUI/ASSEMBLY_LINE_BUTTON", lines + "NewAssemblyLine", lines + "ScrollView/List/#1");
         s.Run(Build(3, 3, "18", "18"));
         s.Run("click UI/MenuUI/ASSEMBLY_LINE_BUTTON", lines + "ScrollView/List/#0");
@@ -236,7 +238,7 @@ public class SaveLoadTests
         s.Start();
         Assert.Equal(saved, State());
 
-        s.Run("click UI/Panels/OfflineMoneyGained/CloseButton", "click UI/MenuUI/ASSEMBLY_LINE_BUTTON", lines + "ScrollView/List/#1");
+        s.Run(P + "OfflineMoneyGained/CloseButton", "click UI/MenuUI/ASSEMBLY_LINE_BUTTON", lines + "ScrollView/List/#1");
         string other = s.Show();
         Assert.Contains("machines: 1", other);
         Assert.Contains("TRANSPORTER_OUTPUT row 3 col 3", other);
@@ -247,13 +249,13 @@ public class SaveLoadTests
     {
         using Session s = new Session();
         s.Play();
-        string sound = "click UI/Panels/Settings/SoundButton";
+        string sound = P + "Settings/SoundButton";
         Assert.Contains("SoundButton \"Sound | OFF\"", s.Run("click UI/SettingsButton", sound, "show"));
         Assert.True(s.Get<AudioSource>("Game").mute);
         s.Run("quit");
 
         s.Start();
-        Assert.Contains("SoundButton \"Sound | OFF\"", s.Run("click UI/Panels/OfflineMoneyGained/CloseButton", "click UI/SettingsButton", "show"));
+        Assert.Contains("SoundButton \"Sound | OFF\"", s.Run(P + "OfflineMoneyGained/CloseButton", "click UI/SettingsButton", "show"));
         Assert.True(s.Get<AudioSource>("Game").mute);
         Assert.Contains("SoundButton \"Sound | ON\"", s.Run(sound, "show"));
         Assert.False(s.Get<AudioSource>("Game").mute);
@@ -267,13 +269,13 @@ public class SaveLoadTests
         s.Play();
         s.Economy.totalMoney = 1e6f;
         s.Run(Build(3, 2, "3", "3"));
-        s.Run("click UI/MenuUI/UPGRADE_BUTTON", "click UI/Panels/UpgradeList/ScrollView/List/#0", "click UI/Panels/UpgradeList/CloseButton");
-        string question = s.Run("click UI/SettingsButton", "click UI/Panels/Settings/RestartButton", "show");
+        s.Run("click UI/MenuUI/UPGRADE_BUTTON", P + "UpgradeList/ScrollView/List/#0", P + "UpgradeList/CloseButton");
+        string question = s.Run("click UI/SettingsButton", P + "Settings/RestartButton", "show");
         Assert.Contains("[button] UI/Panels/RestartMessage/DeclineButton", question);
-        Assert.DoesNotContain("RestartMessage", s.Run("click UI/Panels/RestartMessage/DeclineButton", "show"));
+        Assert.DoesNotContain("RestartMessage", s.Run(P + "RestartMessage/DeclineButton", "show"));
         Assert.Contains("CUTTER row 3 col 2", s.Show());
 
-        string loading = s.Run("click UI/Panels/Settings/RestartButton", "click UI/Panels/RestartMessage/ConfirmButton", "wait 0.2", "show");
+        string loading = s.Run(P + "Settings/RestartButton", P + "RestartMessage/ConfirmButton", "wait 0.2", "show");
         Assert.Contains("[bar] LoadingScreen/LoadingBar/Fill filled 0.", loading);
         Assert.Contains("LoadingScreen/LoadingText: \"Loading\"", loading);
         Assert.Contains("LoadingScreen/LoadingText: \"Loading.\"", s.Run("wait 0.2", "show"));
