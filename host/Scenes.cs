@@ -310,8 +310,10 @@ public static class Scenes
                 break;
             case "ROBOTIC_ARM":
                 // The arm picks up at its collider's centre, on the back edge of its tile, and
-                // turns half round to put the resource down on the front edge.
+                // turns half round to put the resource down on the front edge. The collider stays
+                // clear of both tiles' centres, so a tap there still finds a single machine.
                 box.offset = new Vector2(0f, -Half);
+                box.size = new Vector2(TileSize, Half);
                 Add<RoboticArmController>(g, a =>
                 {
                     a.resourcePrebab = resource;
