@@ -225,7 +225,7 @@ namespace UnityEngine
             }
         }
 
-        private static bool InScene(GameObject g)
+        internal static bool InScene(GameObject g)
         {
             Transform t = g.transform;
             while (t.parent != null)
@@ -235,21 +235,26 @@ namespace UnityEngine
             return !t.gameObject.isAsset && !g.destroyed;
         }
 
+        private static bool Active(MonoBehaviour b) => !b.destroyed && b.isEnabled && b.enableCalled && b.owner.activeInHierarchy;
+
+        /// <summary>Calls Start once, before the behaviour's first update and only while it is active.</summary>
+        private static void StartIfDue(MonoBehaviour b)
+        {
+            if (!b.started && Active(b))
+            {
+                b.started = true;
+                Call(b, "Start");
+            }
+        }
+
         private static IEnumerable<MonoBehaviour> Live()
         {
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
-                if (!b.destroyed && b.isEnabled && b.enableCalled && b.owner.activeInHierarchy)
+                StartIfDue(b);
+                if (Active(b))
                 {
-                    if (!b.started)
-                    {
-                        b.started = true;
-                        Call(b, "Start");
-                    }
-                    if (!b.destroyed && b.isEnabled && b.owner.activeInHierarchy)
-                    {
-                        yield return b;
-                    }
+                    yield return b;
                 }
             }
         }
@@ -258,12 +263,7 @@ namespace UnityEngine
         {
             for (int i = 0; i < behaviours.Count; i++)
             {
-                MonoBehaviour b = behaviours[i];
-                if (!b.started && !b.destroyed && b.isEnabled && b.enableCalled && b.owner.activeInHierarchy)
-                {
-                    b.started = true;
-                    Call(b, "Start");
-                }
+                StartIfDue(behaviours[i]);
             }
         }
 

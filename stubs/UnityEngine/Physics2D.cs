@@ -21,7 +21,7 @@ namespace UnityEngine
 
         internal virtual Vector2 HalfExtents => Vector2.zero;
 
-        internal bool Live => !destroyed && isEnabled && owner.activeInHierarchy && Physics2D.InScene(owner);
+        internal bool Live => !destroyed && isEnabled && owner.activeInHierarchy && Engine.InScene(owner);
 
         internal bool Holds(Vector2 point)
         {
@@ -79,16 +79,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         private static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
-
-        internal static bool InScene(GameObject g)
-        {
-            Transform t = g.transform;
-            while (t.parent != null)
-            {
-                t = t.parent;
-            }
-            return !t.gameObject.isAsset;
-        }
 
         /// <summary>Every enabled collider of an active object that holds the point.</summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
