@@ -478,7 +478,8 @@ public static class Scenes
         });
         Add<EditingGridController>(grid, c => c.selectionTouchTime = 0.2f);
 
-        GameObject camera = Obj("Main Camera", null, 4.8f, -5f);
+        GameObject camera = Obj("Main Camera");
+        camera.transform.position = new Vector3(4.8f, -5f, -1f);
         camera.tag = "MainCamera";
         Add<Camera>(camera, c => c.orthographicSize = 10f);
         Add<CameraMovement>(camera, c => c.moveSpeed = 10f);

@@ -443,6 +443,9 @@ public class Game : MonoBehaviour
 
         starterCount = 0;
         assemblyLineSelected = assemblyLine;
+        economy.totalMoneyAvg = 0;
+        avgTimer = 0;
+        avgCount = 0;
 
         GameObject[] machinesInGame = GameObject.FindGameObjectsWithTag("Machine");
         GameObject[] resourcesInGame = GameObject.FindGameObjectsWithTag("Resource");

@@ -572,6 +572,13 @@ public class UIManager : MonoBehaviour
                 }
 
                 break;
+            case "HYDRAULIC_PRESS":
+                if (hydraulicPressMachineUI.activeSelf)
+                {
+                    hydraulicPressMachineUI.GetComponent<HydraulicPressMachineUIManager>().UpdateUI();
+                }
+
+                break;
         }
     }
 

@@ -95,6 +95,7 @@ namespace UnityEngine
             {
                 Refresh(root, true, true);
             }
+            RunStarts();
         }
 
         internal static void RequestScene(int index)
@@ -115,6 +116,7 @@ namespace UnityEngine
             Input.touches = touches ?? new Touch[0];
             Time.deltaTime = FixedDeltaTime;
 
+            DestroyPending();
             RunStarts();
             foreach (MonoBehaviour b in Live())
             {
@@ -137,13 +139,7 @@ namespace UnityEngine
                 }
             }
 
-            foreach (Object obj in pendingDestroy.ToArray())
-            {
-                DestroyNow(obj);
-            }
-            pendingDestroy.Clear();
-            behaviours.RemoveAll(b => b.destroyed);
-            colliders.RemoveAll(c => c.destroyed);
+            DestroyPending();
 
             Time.time += FixedDeltaTime;
             Time.frameCount++;
@@ -166,6 +162,18 @@ namespace UnityEngine
                 sceneToLoad = -1;
                 LoadScene(index);
             }
+        }
+
+        /// <summary>Destroys what was destroyed since the last time: at the end of a frame, and before the physics of the frame after a command.</summary>
+        private static void DestroyPending()
+        {
+            foreach (Object obj in pendingDestroy.ToArray())
+            {
+                DestroyNow(obj);
+            }
+            pendingDestroy.Clear();
+            behaviours.RemoveAll(b => b.destroyed);
+            colliders.RemoveAll(c => c.destroyed);
         }
 
         /// <summary>Runs frames for the given simulated seconds.</summary>
