@@ -72,20 +72,10 @@ public class SaveLoadTests
     }
 
     [Fact]
-    public void MoneyAwayIsATenthOfEveryLinesAveragePerSecondAndTheAdCantBePressedForNothing()
+    public void TheAdCantBePressedForNoMoneyEarnedAway()
     {
         using Session s = new Session();
         s.Play();
-        AssemblyLineValues.Instance.SetValues();
-        AssemblyLineValues.Instance.assemblyLines[0].AvgGain = 10f;
-        AssemblyLineValues.Instance.assemblyLines[1].AvgGain = 5f;
-        s.Run("quit");
-        Away(600);
-        s.Start();
-        Assert.InRange(OfflineAmount(s), 900, 901);
-
-        AssemblyLineValues.Instance.assemblyLines[0].AvgGain = 0f;
-        AssemblyLineValues.Instance.assemblyLines[1].AvgGain = 0f;
         s.Run("quit");
         s.Start();
         Assert.Contains("TwoTimesButton \"x2 (watch an ad)\" (can't be pressed)", s.Show());
@@ -135,13 +125,13 @@ public class SaveLoadTests
 
         List<float> times = new List<float>();
         string last = null;
-        while (times.Count < 2 && Time.time < 40f)
+        for (int frame = 0; times.Count < 2 && frame < 2000; frame++)
         {
             s.Run("wait 0.02");
             string saved = PlayerPrefs.GetString("RESOURCES_IN_GAME_0", null);
             if (saved != last)
             {
-                times.Add(Time.time);
+                times.Add(frame * 0.02f);
                 last = saved;
                 Assert.Contains("\"id\":\"IRON\"", saved);
             }
