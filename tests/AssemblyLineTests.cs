@@ -3,6 +3,7 @@
  * scenes with the commands a player types.
  */
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class AssemblyLineTests
@@ -87,6 +88,26 @@ public class AssemblyLineTests
         Assert.Contains("IRON x1 at (5.76, -4.8)", back);
         s.Run("click UI/MenuUI/UNLOCK_BUTTON", Session.Tap(6, 6), Session.Tap(6, 7));
         Assert.Contains("UI/ModeActionMoney/Value: \"-200\"", s.Show());
+    }
+
+    [Fact]
+    public void ChoosingALineCarriesNeitherTheLeftLinesResourcesNorItsAverageOver()
+    {
+        using Session s = Rich();
+        ChooseLine(s, 1);
+        Build(s, Seller, (4, 0));
+        ChooseLine(s, 0);
+        Build(s, Starter, (5, 0));
+        Build(s, 1, (4, 0));
+        Build(s, Seller, (3, 0));
+        s.Run(Session.Tap(5, 0), "click UI/Panels/StarterMachineUI/Resource", "click UI/Panels/ResourceSelectionList/ScrollView/List/#1", "click UI/Panels/StarterMachineUI/CloseButton", "wait 8.5");
+        int floor = GameObject.FindGameObjectsWithTag("Resource").Length;
+
+        ChooseLine(s, 1);
+        s.Run("wait 3");
+        Assert.Equal(0f, AssemblyLineValues.Instance.assemblyLines[1].AvgGain);
+        ChooseLine(s, 0);
+        Assert.Equal(floor, GameObject.FindGameObjectsWithTag("Resource").Length);
     }
 
     [Fact]

@@ -23,8 +23,8 @@ public sealed class Session : IDisposable
         Start();
     }
 
-    /// <summary>A new run of the program on the same save file: loading screen, then the game.</summary>
-    public void Start()
+    /// <summary>A new run of the program on the same save file: loading screen, then the game (after the wait).</summary>
+    public void Start(string wait = "wait 1")
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", SavePath);
         MachineValues.Reset();
@@ -39,10 +39,11 @@ public sealed class Session : IDisposable
         commands = new Commands(Log);
         Scenes.Register();
         Engine.LoadScene(0);
-        Run("wait 1");
+        Engine.Frame();
+        Run(wait);
     }
 
-    /// <summary>Runs the commands and returns what they printed.</summary>
+    /// <summary>Runs the commands and returns what they printed; a script's exception fails the test.</summary>
     public string Run(params string[] lines)
     {
         Log = new StringWriter();
@@ -52,6 +53,7 @@ public sealed class Session : IDisposable
         {
             commands.Execute(line);
         }
+        Assert.DoesNotContain("error: ", Log.ToString());
         return Log.ToString();
     }
 

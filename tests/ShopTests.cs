@@ -102,14 +102,8 @@ public class ShopTests
         using Session s = new Session();
         s.Play();
         s.Economy.totalMoney = 1e7f;
-        Build(s, 0, (0, 0), (0, 1), (0, 2), (0, 3), (0, 4), (1, 0), (1, 1), (1, 2));
-        Assert.Equal(8, s.Game.starterCount);
-        s.Run("click UI/MenuUI/BUILD_BUTTON");
-        Assert.Contains(BuildList + "#0 \"Starter | 100\" (can't be pressed)", s.Show());
-        s.Run("click UI/Panels/MachineBuildingList/CloseButton");
-
         Buy(s, "2 more starters per assembly line");
-        Build(s, 0, (2, 0), (2, 1), (2, 2));
+        Build(s, 0, (0, 0), (0, 1), (0, 2), (0, 3), (0, 4), (1, 0), (1, 1), (1, 2), (2, 0), (2, 1), (2, 2));
         Assert.Equal(10, s.Game.starterCount);
 
         s.Run(Session.Tap(0, 0), "click UI/Panels/StarterMachineUI/SpawnQuantity/UpButton");

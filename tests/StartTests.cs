@@ -11,10 +11,14 @@ public class StartTests
         Assert.Contains("TutorialSelection/TextTutorialButton", first);
 
         session.Play();
+        session.Run("click UI/MenuUI/BUILD_BUTTON", "click UI/Panels/MachineBuildingList/ScrollView/List/#2", Session.Tap(0, 0), "click UI/EditFinishButtons/ConfirmEditButton", "quit");
+        // The first command after the load meets a game that has started.
+        session.Start("wait 0.48");
+        string second = session.Show();
+        Assert.Contains("money: 900", second);
+        Assert.DoesNotContain("TutorialSelection", second);
         session.Run("quit");
         session.Start();
-        string second = session.Show();
-        Assert.Contains("money: 1000", second);
-        Assert.DoesNotContain("TutorialSelection", second);
+        Assert.Contains("SELLER row 0 col 0", session.Show());
     }
 }

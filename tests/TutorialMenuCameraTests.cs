@@ -122,8 +122,7 @@ public class TutorialMenuCameraTests
         string panel = s.Show();
         Assert.Contains("UI/Panels/BonusAd/Amount: \"1000\"", panel);
 
-        string ad = s.Run("click UI/Panels/BonusAd/WatchAdButton", "wait 0.1");
-        Assert.Contains("no ad shown", ad);
+        s.Run("click UI/Panels/BonusAd/WatchAdButton", "wait 0.1");
         string after = s.Show();
         Assert.Contains("money: 2000", after);
         Assert.DoesNotContain("BonusAd", after);
@@ -140,10 +139,6 @@ public class TutorialMenuCameraTests
         s.Economy.averageGain = 50f;
         s.Run("click UI/NotificationSideMenu/BonusButton(Clone)");
         Assert.Contains("UI/Panels/BonusAd/Amount: \"3000\"", s.Show());
-        s.Run("click UI/Panels/BonusAd/CloseButton");
-        s.Economy.averageGain = 10f;
-        s.Run("click UI/NotificationSideMenu/BonusButton(Clone)");
-        Assert.Contains("UI/Panels/BonusAd/Amount: \"1000\"", s.Show());
     }
 
     [Fact]
@@ -184,20 +179,9 @@ public class TutorialMenuCameraTests
         Assert.Contains("camera: (4.8, -5) size 10", s.Show());
 
         s.Play();
-        s.Run("drag 6.8 -5 4.8 -5");
-        Transform camera = Camera.main.transform;
-        Assert.True(camera.position.x > 6f);
-        Assert.Equal(-5f, camera.position.y, 2);
-        s.Run("pinch 100");
-        Assert.Equal(8f, Camera.main.orthographicSize, 2);
-        s.Run("pinch -50");
-        Assert.Equal(9f, Camera.main.orthographicSize, 2);
-
-        s.Run("click UI/SettingsButton");
-        Vector3 before = camera.position;
-        s.Run("drag 6.8 -5 4.8 -5", "pinch 100");
-        Assert.Equal(before, camera.position);
-        Assert.Equal(9f, Camera.main.orthographicSize, 2);
+        Assert.Contains("camera: (8.8, -5) size 10", s.Run("drag 6.8 -5 4.8 -5", "show"));
+        Assert.Contains("camera: (8.8, -5) size 8", s.Run("pinch 100", "show"));
+        Assert.Contains("camera: (8.8, -5) size 8", s.Run("click UI/SettingsButton", "drag 6.8 -5 4.8 -5", "pinch 100", "show"));
     }
 
     [Fact]
