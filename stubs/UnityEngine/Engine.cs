@@ -17,10 +17,10 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FixedDeltaTime = 0.02f;
+        internal const float FixedDeltaTime = 0.02f;
 
         /// <summary>Where Debug.Log, Application.OpenURL and the ad stand-in print.</summary>
-        public static Action<string> Output = Console.WriteLine;
+        internal static Action<string> Output = Console.WriteLine;
 
         private static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         private static readonly List<GameObject> roots = new List<GameObject>();
@@ -36,7 +36,6 @@ namespace UnityEngine
         private static AsyncOperation asyncLoad;
         private static int asyncScene;
 
-        public static int CurrentScene { get; private set; } = -1;
         public static IReadOnlyList<GameObject> Roots => roots;
 
         public static void RegisterScene(int index, Action build)
@@ -63,25 +62,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Clears the scene, the registries and the time, as a new start of the program.</summary>
-        public static void ResetAll()
-        {
-            UnloadScene();
-            scenes.Clear();
-            Resources.Clear();
-            Time.time = 0f;
-            Time.frameCount = 0;
-            Input.touches = new Touch[0];
-            sceneToLoad = -1;
-            asyncLoad = null;
-            CurrentScene = -1;
-            PlayerPrefs.Reload();
-        }
-
         public static void LoadScene(int index)
         {
             UnloadScene();
-            CurrentScene = index;
             building = true;
             try
             {
@@ -141,8 +124,6 @@ namespace UnityEngine
 
             DestroyPending();
 
-            Time.time += FixedDeltaTime;
-            Time.frameCount++;
             Input.touches = new Touch[0];
 
             if (asyncLoad != null)
@@ -203,7 +184,7 @@ namespace UnityEngine
         }
 
         /// <summary>Every object of the scene, roots first, each followed by its children.</summary>
-        public static IEnumerable<GameObject> SceneObjects()
+        internal static IEnumerable<GameObject> SceneObjects()
         {
             foreach (GameObject root in roots.ToArray())
             {
@@ -374,7 +355,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the behaviour's method of that name with no parameter or with the value.</summary>
-        internal static bool CallMessage(MonoBehaviour b, string name, object value)
+        internal static void CallMessage(MonoBehaviour b, string name, object value)
         {
             foreach (MethodInfo method in Methods(b.GetType(), name))
             {
@@ -382,10 +363,9 @@ namespace UnityEngine
                 if (parameters.Length == 0 || value == null || parameters[0].ParameterType.IsInstanceOfType(value))
                 {
                     Invoke(method, b, parameters.Length == 0 ? null : new[] { value });
-                    return true;
+                    return;
                 }
             }
-            return false;
         }
 
         internal static void Invoke(MethodInfo method, object target, object[] arguments)
@@ -481,7 +461,7 @@ namespace UnityEngine
             Physics2D.Clear();
         }
 
-        internal static T Instantiate<T>(T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object
+        internal static T Instantiate<T>(T original, Vector3? position, Quaternion? rotation) where T : Object
         {
             GameObject source = original is Component oc ? oc.gameObject : original as GameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
@@ -507,11 +487,7 @@ namespace UnityEngine
                 }
             }
             copy.name = source.name + "(Clone)";
-            if (parent != null)
-            {
-                Reparent(copy.transform, parent);
-            }
-            else if (!assetMode)
+            if (!assetMode)
             {
                 roots.Add(copy);
             }
@@ -524,7 +500,7 @@ namespace UnityEngine
                 copy.transform.position = position.Value;
                 copy.transform.rotation = rotation.Value;
             }
-            else if (parent == null)
+            else
             {
                 copy.transform.localPosition = source.transform.position;
                 copy.transform.localRotation = source.transform.rotation;
@@ -595,8 +571,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime = Engine.FixedDeltaTime;
-        public static float time;
-        public static int frameCount;
     }
 
     public enum TouchPhase
@@ -604,13 +578,12 @@ namespace UnityEngine
         Began,
         Moved,
         Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
+        public int fingerId { internal get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -628,7 +601,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Output(message?.ToString());
-        public static void LogError(object message) => Engine.Output("error: " + message);
+        internal static void LogError(object message) => Engine.Output("error: " + message);
     }
 
     public static class Application
@@ -647,8 +620,6 @@ namespace UnityEngine
         {
             assets.Add((path.TrimEnd('/'), asset));
         }
-
-        internal static void Clear() => assets.Clear();
 
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {

@@ -1,7 +1,7 @@
 /*
  * Engine stand-in: the engine's maths types (Vector2, Vector3, Quaternion, Color, Rect, Bounds,
- * Mathf) with the members the game's scripts use. Vectors and quaternions compare equal when
- * they are approximately equal, as the engine's do.
+ * Mathf) with the members the game's scripts use. Vectors compare equal when they are
+ * approximately equal, as the engine's do.
  */
 using System;
 
@@ -25,7 +25,6 @@ namespace UnityEngine
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static bool operator ==(Vector2 a, Vector2 b) => (a - b).x * (a - b).x + (a - b).y * (a - b).y < 9.99999944E-11f;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
@@ -33,7 +32,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
         public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
     }
 
     public struct Vector3
@@ -49,48 +47,49 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public Vector3(float x, float y) : this(x, y, 0f)
+        public static Vector3 zero => new Vector3(0f, 0f, 0f);
+        internal static Vector3 one => new Vector3(1f, 1f, 1f);
+        internal static Vector3 forward => new Vector3(0f, 0f, 1f);
+
+        internal float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+
+        internal static Vector3 Add(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        internal static Vector3 Subtract(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        internal static Vector3 Multiply(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+
+        public static bool operator ==(Vector3 a, Vector3 b)
         {
+            Vector3 d = Subtract(a, b);
+            return d.x * d.x + d.y * d.y + d.z * d.z < 9.99999944E-11f;
         }
 
-        public static Vector3 zero => new Vector3(0f, 0f, 0f);
-        public static Vector3 one => new Vector3(1f, 1f, 1f);
-        public static Vector3 forward => new Vector3(0f, 0f, 1f);
-
-        public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-
-        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).x * (a - b).x + (a - b).y * (a - b).y + (a - b).z * (a - b).z < 9.99999944E-11f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
-        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+        internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
-            Vector3 toVector = target - current;
+            Vector3 toVector = Subtract(target, current);
             float distance = toVector.magnitude;
             if (distance <= maxDistanceDelta || distance == 0f)
             {
                 return target;
             }
-            return current + toVector * (maxDistanceDelta / distance);
+            return Add(current, Multiply(toVector, maxDistanceDelta / distance));
         }
 
         public override bool Equals(object other) => other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
     }
 
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
+        internal float x;
+        internal float y;
+        internal float z;
+        internal float w;
 
-        public Quaternion(float x, float y, float z, float w)
+        internal Quaternion(float x, float y, float z, float w)
         {
             this.x = x;
             this.y = y;
@@ -98,7 +97,7 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
+        internal static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
         /// <summary>
         /// Angles in degrees, each in 0..360, rounded to four decimals so that a rotation built
@@ -131,7 +130,7 @@ namespace UnityEngine
             return degrees >= 360.0 ? 0f : (float)degrees;
         }
 
-        public static Quaternion Euler(float x, float y, float z)
+        internal static Quaternion Euler(float x, float y, float z)
         {
             double hx = x * Math.PI / 360.0, hy = y * Math.PI / 360.0, hz = z * Math.PI / 360.0;
             double cx = Math.Cos(hx), sx = Math.Sin(hx), cy = Math.Cos(hy), sy = Math.Sin(hy), cz = Math.Cos(hz), sz = Math.Sin(hz);
@@ -145,9 +144,9 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+        internal static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-        public static float Angle(Quaternion a, Quaternion b)
+        internal static float Angle(Quaternion a, Quaternion b)
         {
             float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
             return dot > 0.999999f ? 0f : (float)(Math.Acos(dot) * 2.0 * 180.0 / Math.PI);
@@ -177,13 +176,13 @@ namespace UnityEngine
             return new Quaternion((float)(wa * a.x + wb * b.x), (float)(wa * a.y + wb * b.y), (float)(wa * a.z + wb * b.z), (float)(wa * a.w + wb * b.w));
         }
 
-        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
+        internal static Quaternion Multiply(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
             a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
             a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
             a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
 
-        public static Vector3 operator *(Quaternion q, Vector3 v)
+        internal static Vector3 Rotate(Quaternion q, Vector3 v)
         {
             float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
             float xx = q.x * x2, yy = q.y * y2, zz = q.z * z2, xy = q.x * y2, xz = q.x * z2, yz = q.y * z2;
@@ -194,21 +193,15 @@ namespace UnityEngine
                 (xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
         }
 
-        public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-        public override bool Equals(object other) => other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
+        internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
     }
 
     public struct Color
     {
-        public float r;
-        public float g;
-        public float b;
-        public float a;
+        internal float r;
+        internal float g;
+        internal float b;
+        internal float a;
 
         public Color(float r, float g, float b, float a)
         {
@@ -223,8 +216,6 @@ namespace UnityEngine
         }
 
         public static Color white => new Color(1f, 1f, 1f, 1f);
-
-        public override string ToString() => $"RGBA({r:0.##}, {g:0.##}, {b:0.##}, {a:0.##})";
     }
 
     public struct Rect
@@ -245,17 +236,14 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center;
+        internal Vector3 center;
         public Vector3 size;
 
-        public Bounds(Vector3 center, Vector3 size)
+        internal Bounds(Vector3 center, Vector3 size)
         {
             this.center = center;
             this.size = size;
         }
-
-        public Vector3 min => center - size * 0.5f;
-        public Vector3 max => center + size * 0.5f;
     }
 
     public static class Mathf

@@ -15,7 +15,6 @@ namespace UnityEngine
 {
     public enum SendMessageOptions
     {
-        RequireReceiver,
         DontRequireReceiver
     }
 
@@ -39,11 +38,8 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static implicit operator bool(Object o) => !IsNull(o);
-
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name;
 
         public static void Destroy(Object obj)
         {
@@ -61,13 +57,9 @@ namespace UnityEngine
             }
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null, null, null);
+        public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Instantiate(original, null, null, parent);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Instantiate(original, position, rotation, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Engine.Instantiate(original, position, rotation, parent);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Instantiate(original, position, rotation);
     }
 
     public sealed class GameObject : Object
@@ -103,11 +95,9 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string other) => tag == other;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             Component component = (Component)Activator.CreateInstance(type, true);
             Engine.AttachComponent(this, component);
@@ -117,7 +107,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+        internal Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 
         public T GetComponentInParent<T>()
         {
@@ -132,20 +122,11 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            bool received = false;
             foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToArray())
             {
-                received |= Engine.CallMessage(behaviour, methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Engine.CallMessage(behaviour, methodName, value);
             }
         }
 
@@ -160,13 +141,10 @@ namespace UnityEngine
 
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
-        public string tag { get => owner.tag; set => owner.tag = value; }
+        public string tag => owner.tag;
         public override string name { get => owner.name; set => owner.name = value; }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => owner.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -188,8 +166,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => isEnabled && owner.activeInHierarchy;
     }
 
     public sealed class Coroutine
@@ -213,10 +189,10 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition = Vector3.zero;
-        public Quaternion localRotation = Quaternion.identity;
+        internal Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get => parentTransform; set => SetParent(value, true); }
+        public Transform parent => parentTransform;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
@@ -228,28 +204,28 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get => parentTransform == null ? localRotation : parentTransform.rotation * localRotation;
-            set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
+            get => parentTransform == null ? localRotation : Quaternion.Multiply(parentTransform.rotation, localRotation);
+            set => localRotation = parentTransform == null ? value : Quaternion.Multiply(Quaternion.Inverse(parentTransform.rotation), value);
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
-        public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
+        internal Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
-        public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 forward => Quaternion.Rotate(rotation, Vector3.forward);
 
-        public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
+        public Vector3 TransformPoint(Vector3 point) => Vector3.Add(position, Quaternion.Rotate(rotation, Vector3.Scale(lossyScale, point)));
 
-        public Vector3 InverseTransformPoint(Vector3 point)
+        internal Vector3 InverseTransformPoint(Vector3 point)
         {
-            Vector3 local = Quaternion.Inverse(rotation) * (point - position);
+            Vector3 local = Quaternion.Rotate(Quaternion.Inverse(rotation), Vector3.Subtract(point, position));
             Vector3 scale = lossyScale;
             return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
-            localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
+            localRotation = Quaternion.Multiply(localRotation, Quaternion.Euler(xAngle, yAngle, zAngle));
         }
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);

@@ -15,7 +15,7 @@ namespace UnityEngine
     {
         public Vector2 offset;
 
-        public Rigidbody2D attachedRigidbody => gameObject.GetComponent<Rigidbody2D>();
+        internal Rigidbody2D attachedRigidbody => gameObject.GetComponent<Rigidbody2D>();
 
         internal Vector2 Center => transform.TransformPoint(offset);
 

@@ -15,13 +15,12 @@ namespace UnityEngine
         private class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
         private static Store store;
 
-        public static string FilePath => Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? Path.Combine(Environment.CurrentDirectory, "playerprefs.json");
+        private static string FilePath => Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? Path.Combine(Environment.CurrentDirectory, "playerprefs.json");
 
         private static Store Data
         {
@@ -35,13 +34,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void Reload() => store = null;
-
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
 
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
 
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
@@ -52,13 +47,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            DeleteKey(key);
-            Data.floats[key] = value;
-            Save();
-        }
-
         public static void SetString(string key, string value)
         {
             DeleteKey(key);
@@ -66,10 +54,9 @@ namespace UnityEngine
             Save();
         }
 
-        public static void DeleteKey(string key)
+        private static void DeleteKey(string key)
         {
             Data.ints.Remove(key);
-            Data.floats.Remove(key);
             Data.strings.Remove(key);
         }
 
@@ -79,7 +66,7 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save()
+        private static void Save()
         {
             string directory = Path.GetDirectoryName(Path.GetFullPath(FilePath));
             Directory.CreateDirectory(directory);

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Vector2 size = new Vector2(1f, 1f);
+        internal Vector2 size = new Vector2(1f, 1f);
 
         /// <summary>A blank placeholder sprite of the given world size.</summary>
         public static Sprite Placeholder(string name, float width = 1f, float height = 1f)

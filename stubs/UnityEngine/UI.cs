@@ -14,8 +14,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public abstract class UnityEventBase
     {
         private List<(Object target, string method, object argument, bool hasArgument)> persistent = new List<(Object, string, object, bool)>();
@@ -37,7 +35,7 @@ namespace UnityEngine.Events
             return copy;
         }
 
-        protected void InvokePersistent(object dynamicArgument)
+        internal void InvokePersistent(object dynamicArgument)
         {
             foreach ((Object target, string name, object argument, bool hasArgument) in persistent.ToArray())
             {
@@ -73,24 +71,17 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-
         public void Invoke(T0 arg0)
         {
             InvokePersistent(arg0);
-            foreach (UnityAction<T0> call in listeners.ToArray())
-            {
-                call(arg0);
-            }
         }
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour
+    /// <summary>Nothing uses it; it is here so that the namespace the scripts import exists.</summary>
+    internal abstract class UIBehaviour : MonoBehaviour
     {
     }
 }
@@ -159,14 +150,12 @@ namespace UnityEngine.Advertisements
 {
     public enum ShowResult
     {
-        Failed,
-        Skipped,
         Finished
     }
 
     public class ShowOptions
     {
-        public Action<ShowResult> resultCallback { get; set; }
+        public Action<ShowResult> resultCallback { internal get; set; }
     }
 
     /// <summary>The ad network's plain stand-in: no ad is shown and it reports a finished view.</summary>
