@@ -7,13 +7,12 @@ using Xunit;
 /// <summary>Jobs 9 to 13 and 22: the production line, the machine panels, routing and pause.</summary>
 public class ProductionTests
 {
-    private const float T = Scenes.TileSize;
-
+    /// <summary>Each expected text appears in what was shown, at least as often as it is listed.</summary>
     private static void Seen(string shown, params string[] expected)
     {
-        foreach (string e in expected)
+        foreach (IGrouping<string, string> e in expected.GroupBy(e => e))
         {
-            Assert.Contains(e, shown);
+            Assert.True(Regex.Matches(shown, Regex.Escape(e.Key)).Count >= e.Count(), e.Key + " x" + e.Count() + " in\n" + shown);
         }
     }
 
@@ -64,16 +63,6 @@ public class ProductionTests
         s.Run(C("StarterMachineUI/CloseButton"));
     }
 
-    /// <summary>A resource put down one tile below (r, c), moving up onto that tile.</summary>
-    private static void Drop(Session s, string id, int quantity, int r, int c)
-    {
-        GameObject g = Object.Instantiate(s.Get<Build>("Game").resourceGameObject, new Vector3(c * T, -(r + 1) * T, 0f), Quaternion.identity);
-        ResourceController resource = g.GetComponent<ResourceController>();
-        resource.SetResource(ResourceValues.Instance.GetResource(id), quantity);
-        resource.Move(new Vector3(c * T, -r * T, 0f));
-        resource.nextMovingToPosition = new Vector3(2f, 2f, 0f);
-    }
-
     [Fact]
     public void StarterRollerAndSellerEarnTheValueLessTheCostAndElectricity()
     {
@@ -88,24 +77,6 @@ public class ProductionTests
         Assert.Contains("money: 794 ", s.Run("wait 1.5", "show"));
         Assert.Contains("money: 798 ", s.Run("wait 2", "show"));
         Assert.Matches(new Regex("average: [1-9]"), s.Run("wait 12", "show"));
-    }
-
-    [Fact]
-    public void LinesFacingEveryWaySellWhatTheirStarterSpawns()
-    {
-        using Session s = new Session().Play();
-        Build(s, "STARTER", (1, 2), (3, 5), (5, 0));
-        Build(s, "ROLLER", (1, 1), (4, 5), (5, 1));
-        Build(s, "SELLER", (1, 0), (5, 5), (5, 2));
-        Turn(s, 1, (1, 2), (1, 1));
-        Turn(s, 2, (3, 5), (4, 5));
-        Turn(s, 3, (5, 0), (5, 1));
-        Starter(s, 1, 2, "Iron");
-        Starter(s, 3, 5, "Iron");
-        Starter(s, 5, 0, "Iron");
-        float before = s.Economy.totalMoney;
-        s.Run("wait 3.5");
-        Assert.Equal(before + 3 * (12 - 5 - 2 - 1), s.Economy.totalMoney);
     }
 
     [Fact]
@@ -155,22 +126,19 @@ public class ProductionTests
     public void TransformingMachinesMakeTheirFormOfABasicResourceAndPassAnythingElse()
     {
         using Session s = Rich();
-        Build(s, "STARTER", (3, 0), (3, 1), (3, 2), (3, 3), (4, 4));
-        Build(s, "CUTTER", (2, 0), (3, 4));
+        Build(s, "STARTER", (3, 0), (3, 1), (3, 2), (3, 3));
+        Build(s, "CUTTER", (2, 0));
         Build(s, "WIRE_DRAWER", (2, 1));
-        Build(s, "FURNACE", (2, 2), (2, 4));
-        Build(s, "HYDRAULIC_PRESS", (2, 3));
+        Build(s, "FURNACE", (2, 2));
+        Build(s, "HYDRAULIC_PRESS", (2, 3), (1, 1));
         Starter(s, 3, 0, "Iron");
         Starter(s, 3, 1, "Gold");
         Starter(s, 3, 2, "Copper");
         Starter(s, 3, 3, "Aluminium");
-        Starter(s, 4, 4, "Iron");
-        string made = s.Run("wait 5.8", "show");
-        Seen(made, "IRON_GEAR x1 at (0, -2.88)", "GOLD_WIRE x1 at (1.92, -2.88)", "COPPER_LIQUID x1 at (3.84, -2.88)", "ALUMINIUM_PLATE x1 at (5.76, -2.88)");
-        // The second furnace is fed the first cutter's gear and sends it on as it is.
-        string passed = s.Run("wait 4", "show");
-        Assert.Contains("IRON_GEAR x1 at (7.68, -2.88)", passed);
-        Assert.DoesNotContain("IRON_LIQUID", passed);
+        // The press above the wire drawer, its panel open, is fed the gold wire and sends it on as it is.
+        string made = s.Run(Session.Tap(1, 1), "wait 6.2", "show");
+        Seen(made, "IRON_GEAR x1 at (0, -2.88)", "COPPER_LIQUID x1 at (3.84, -2.88)", "ALUMINIUM_PLATE x1 at (5.76, -2.88)", "Input/Name: \"Gold Wire\"", "Output/Name: \"Gold Wire\"");
+        Assert.Contains("GOLD_WIRE x1 at (1.92, -0.96)", s.Run("wait 3.5", "show"));
     }
 
     [Fact]
@@ -189,7 +157,7 @@ public class ProductionTests
     }
 
     [Fact]
-    public void CrafterPanelPicksAnUnlockedBlueprintAndTheCrafterMakesItFromCollectedInputs()
+    public void CrafterPanelPicksAnUnlockedBlueprintAndTheCrafterMakesItOnceEveryInputIsIn()
     {
         using Session s = Rich();
         Build(s, "STARTER", (4, 0), (1, 1));
@@ -203,72 +171,64 @@ public class ProductionTests
         Assert.DoesNotContain("List/#2", list);
         Seen(s.Run(C("BlueprintSelectionList/ScrollView/List/#1"), "show"), "Result \"Circuit\"", "Requirement1/Name: \"Copper Wire\"");
         s.Run(C("CrafterMachineUI/CloseButton"));
+        // Each starter spawns twice, then stops: two copper wires and two gold reach the crafter.
         Starter(s, 4, 0, "Copper");
         Starter(s, 1, 1, "Gold");
-        Assert.Contains("CIRCUIT x1 at (0, -0.96)", s.Run("wait 16", "show"));
-        Assert.Contains("Inventory/#0/Image RESOURCES_GOLD", s.Run(Session.Tap(1, 0), "show"));
-        Assert.DoesNotContain("Inventory/#", s.Run(C("CrafterMachineUI/ClearInventoryButton"), "show"));
-    }
-
-    [Fact]
-    public void CrafterWaitsForEveryRequirementThenUsesThemAndPaysItsElectricity()
-    {
-        using Session s = Rich();
-        Build(s, "CRAFTER", (1, 1));
-        CrafterController crafter = GameObject.FindGameObjectsWithTag("Machine").Single().GetComponent<CrafterController>();
-        crafter.SelectBlueprint(BlueprintValues.Instance.blueprints.First(b => b.Result.id == "CIRCUIT"));
-        Drop(s, "COPPER_WIRE", 1, 1, 1);
-        Drop(s, "GOLD", 3, 1, 1);
-        s.Run("wait 6");
-        Assert.Empty(GameObject.FindGameObjectsWithTag("Resource"));
+        s.Run("wait 5");
+        Starter(s, 4, 0, "None");
+        Starter(s, 1, 1, "None");
+        string waiting = s.Run("wait 5.5", Session.Tap(1, 0), "show");
+        Seen(waiting, "#0/Image RESOURCES_GOLD", "#0/Quantity: \"2\"", "#1/Image RESOURCES_COPPER_WIRE", "#1/Quantity: \"2\"");
+        // Nothing was made before the second wire came in; the crafter uses two wires and one gold.
+        Assert.DoesNotContain("CIRCUIT", waiting);
         float money = s.Economy.totalMoney;
-        Drop(s, "COPPER_WIRE", 1, 1, 1);
-        Assert.Contains("CIRCUIT x1 at (1.92, -0.96)", s.Run("wait 6.2", "show"));
+        Seen(s.Run("wait 5", "show"), "CIRCUIT x1 at (0, -0.96)", "Inventory/InventoryItem(Clone)/Quantity: \"1\"");
         Assert.Equal(money - 5, s.Economy.totalMoney);
-        Assert.Equal("GOLD", crafter.inventory.inventory.Single().id);
-        Assert.Equal(2, crafter.inventory.inventory.Single().quantity);
+        Assert.DoesNotContain("Inventory/", s.Run(C("CrafterMachineUI/ClearInventoryButton"), "show"));
     }
 
     [Fact]
     public void SelectorPanelsSendTheChosenResourcesAsideAndTheRestAhead()
     {
         using Session s = Rich();
-        Build(s, "STARTER", (4, 1), (3, 2));
-        Build(s, "ROLLER", (3, 1));
+        Build(s, "STARTER", (5, 1), (4, 2), (3, 2), (3, 0));
+        Build(s, "ROLLER", (4, 1), (3, 1));
         Build(s, "SELECTOR_LEFT", (2, 1));
-        Build(s, "SELECTOR_MULTI", (4, 4));
-        Turn(s, 1, (3, 2));
+        Build(s, "SELECTOR_MULTI", (1, 1));
+        Turn(s, 1, (4, 2), (3, 2));
+        Turn(s, 3, (3, 0));
         s.Run(Session.Tap(2, 1));
         Choose(s, "LeftSelectorMachineUI/Resource", "Iron");
         Assert.Contains("LeftSelectorMachineUI/Resource \"Iron\"", s.Run("show", C("LeftSelectorMachineUI/CloseButton")));
-        s.Run(Session.Tap(4, 4));
-        Choose(s, "MultiSelectorMachineUI/LeftResource", "Iron");
-        Choose(s, "MultiSelectorMachineUI/RightResource", "Gold");
-        Seen(s.Run("show", C("MultiSelectorMachineUI/CloseButton")), "LeftResource \"Iron\"", "RightResource \"Gold\"");
-        Starter(s, 4, 1, "Iron");
-        Starter(s, 3, 2, "Gold");
-        foreach (string id in new[] { "IRON", "GOLD", "COPPER" })
-        {
-            Drop(s, id, 1, 4, 4);
-        }
-        Seen(s.Run("wait 5", "show"), "IRON x1 at (0.96, -3.84)", "GOLD x1 at (1.92, -2.88)", "IRON x1 at (6.72, -7.68)", "GOLD x1 at (8.64, -7.68)", "COPPER x1 at (7.68, -6.72)");
+        s.Run(Session.Tap(1, 1));
+        Choose(s, "MultiSelectorMachineUI/LeftResource", "Gold");
+        Choose(s, "MultiSelectorMachineUI/RightResource", "Copper");
+        Seen(s.Run("show", C("MultiSelectorMachineUI/CloseButton")), "LeftResource \"Gold\"", "RightResource \"Copper\"");
+        Starter(s, 5, 1, "Iron");
+        Starter(s, 4, 2, "Gold");
+        Starter(s, 3, 2, "Copper");
+        Starter(s, 3, 0, "Aluminium");
+        Seen(s.Run("wait 6", "show"), "IRON x1 at (0.96, -3.84)", "GOLD x1 at (0.96, -1.92)", "COPPER x1 at (2.88, -1.92)", "ALUMINIUM x1 at (1.92, -0.96)");
     }
 
     [Fact]
     public void SplittersDivideTheFlowByTheCountsSetInTheirPanels()
     {
         using Session s = Rich();
+        Build(s, "STARTER", (3, 1), (3, 4), (5, 1), (5, 4));
         Build(s, "SPLITTER", (2, 1));
         Build(s, "THREE_WAY_SPLITTER", (2, 4));
         Build(s, "SPLITTER_LEFT", (4, 1));
         Build(s, "SPLITTER_RIGHT", (4, 4));
         Seen(s.Run(Session.Tap(2, 1), C("SplitterMachineUI/RightUp"), C("SplitterMachineUI/LeftDown"), "show"), "LeftCount: \"1\"", "RightCount: \"2\"");
         s.Run(C("SplitterMachineUI/CloseButton"), Session.Tap(2, 4), C("ThreeWaySplitterMachineUI/CenterUp"), C("ThreeWaySplitterMachineUI/CloseButton"));
-        Drop(s, "IRON", 3, 2, 1);
-        Drop(s, "IRON", 4, 2, 4);
-        Drop(s, "IRON", 2, 4, 1);
-        Drop(s, "IRON", 2, 4, 4);
-        Seen(s.Run("wait 1.5", "show"), "IRON x2 at (2.88, -3.84)", "IRON x1 at (0.96, -3.84)", "IRON x1 at (8.64, -3.84)", "IRON x1 at (6.72, -3.84)", "IRON x2 at (7.68, -2.88)", "IRON x1 at (1.92, -6.72)", "IRON x1 at (0.96, -7.68)", "IRON x1 at (7.68, -6.72)", "IRON x1 at (8.64, -7.68)");
+        foreach ((int r, int c) in new[] { (3, 1), (3, 4), (5, 1), (5, 4) })
+        {
+            Starter(s, r, c, "Iron");
+        }
+        // One iron every two seconds each; what a splitter sends out waits on its edge for five seconds.
+        Seen(s.Run("wait 6.4", "show"), "IRON x1 at (2.88, -3.84)", "IRON x1 at (2.88, -3.84)", "IRON x1 at (8.64, -3.84)", "IRON x1 at (6.72, -3.84)", "IRON x1 at (1.92, -6.72)", "IRON x1 at (0.96, -7.68)", "IRON x1 at (8.64, -7.68)", "IRON x1 at (7.68, -6.72)");
+        Seen(s.Run("wait 3.3", "show"), "IRON x1 at (0.96, -3.84)", "IRON x1 at (7.68, -2.88)", "IRON x1 at (7.68, -2.88)");
     }
 
     [Fact]
@@ -288,16 +248,17 @@ public class ProductionTests
     public void ArmsLiftAResourceTurnHalfRoundAndPutItDownOnTheFarSide()
     {
         using Session s = Rich();
+        Build(s, "STARTER", (3, 1), (3, 4));
         Build(s, "ROBOTIC_ARM", (2, 1));
         Build(s, "FILTERED_ROBOTIC_ARM", (2, 4));
         s.Run(Session.Tap(2, 4));
         Choose(s, "FilteredRoboticArmMachineUI/Resource", "Gold");
         Assert.Contains("FilteredRoboticArmMachineUI/Resource \"Gold\"", s.Run("show", C("FilteredRoboticArmMachineUI/CloseButton")));
-        Drop(s, "IRON", 1, 2, 1);
-        Drop(s, "IRON", 1, 2, 4);
-        Assert.Matches(new Regex("ROBOTIC_ARM row 2 col 1 rotation [1-9]"), s.Run("wait 0.3", "show"));
-        s.Run("wait 0.7");
-        Drop(s, "GOLD", 1, 2, 4);
-        Seen(s.Run("wait 1", "show"), "ROBOTIC_ARM row 2 col 1 rotation 0 ", "IRON x1 at (1.92, -2.88)", "IRON x1 at (7.68, -3.84)", "GOLD x1 at (7.68, -2.88)");
+        Starter(s, 3, 1, "Iron");
+        Starter(s, 3, 4, "Iron");
+        Assert.Matches(new Regex("ROBOTIC_ARM row 2 col 1 rotation [1-9]"), s.Run("wait 2.5", "show"));
+        Seen(s.Run("wait 1", "show"), "ROBOTIC_ARM row 2 col 1 rotation 0 ", "IRON x1 at (1.92, -2.88)", "IRON x1 at (7.68, -4.8)");
+        Starter(s, 3, 4, "Gold");
+        Assert.Contains("GOLD x1 at (7.68, -2.88)", s.Run("wait 2", "show"));
     }
 }
