@@ -20,6 +20,7 @@ public class Commands
     public Commands(TextWriter output)
     {
         this.output = output;
+        Engine.Output = output.WriteLine;
     }
 
     /// <summary>Runs one command line; returns false for quit.</summary>

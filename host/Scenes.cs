@@ -31,6 +31,7 @@ public static class Scenes
     /// <summary>Builds the prefabs and sprites and registers both scenes with the engine.</summary>
     public static void Register()
     {
+        Engine.ResetAll();
         prefabs.Clear();
         sprites.Clear();
         RegisterSprites();

@@ -82,11 +82,12 @@ public class ProductionTests
     [Fact]
     public void StarterPanelPicksAndClearsTheResourceAndStepsTheSpawnQuantityWithinItsLimit()
     {
-        using Session s = new Session().Play();
-        PlayerPrefs.SetInt("STARTER_SPAWN", 2);
+        using Session s = Rich();
+        s.Buy("Starters spawn 1 more resource (I)");
         Build(s, "STARTER", (2, 0));
         Build(s, "ROLLER", (1, 0));
         Build(s, "SELLER", (0, 0));
+        float built = s.Economy.totalMoney;
         string panel = s.Run(Session.Tap(2, 0), "show");
         Seen(panel, "StarterMachineUI/Resource \"Select\"", "StarterMachineUI/ElectricityCost: \"2\"", "StarterMachineUI/ActionTime: \"2s\"");
         Choose(s, "StarterMachineUI/Resource", "Gold");
@@ -98,7 +99,7 @@ public class ProductionTests
         Assert.Contains("GOLD x2", s.Show());
         // One spawn of two: the cost 10 and electricity 2 once, the roller 1, and the seller 2 x 25.
         s.Run("wait 1.5");
-        Assert.Equal(790f - 10 - 2 - 1 + 50, s.Economy.totalMoney);
+        Assert.Equal(built - 10 - 2 - 1 + 50, s.Economy.totalMoney);
 
         s.Run(Session.Tap(2, 0));
         Choose(s, "StarterMachineUI/Resource", "None");

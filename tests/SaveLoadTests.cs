@@ -149,7 +149,7 @@ public class SaveLoadTests
         foreach (GameObject m in GameObject.FindGameObjectsWithTag("Machine"))
         {
             MachineController c = m.GetComponent<MachineController>();
-            string line = $"{c.machineId} {c.gameGridPosition} {Math.Round(m.transform.eulerAngles.z)}";
+            string line = $"{c.machineId} ({c.gameGridPosition.x}, {c.gameGridPosition.y}) {Math.Round(m.transform.eulerAngles.z)}";
             line += Of<StarterController>(m, st => $"{(st.isResourceSelected ? st.resourceSelected.id : "-")} x{st.spawnQuantity}");
             line += Of<MachineQueue>(m, q => $"queue {q.QueueSize()}");
             line += Of<CrafterController>(m, cr => $"{cr.blueprintBeingCrafted?.Result.id} {string.Join(",", cr.inventory.inventory.Select(r => r.id + r.quantity))}");

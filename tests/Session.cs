@@ -6,6 +6,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -34,8 +35,6 @@ public sealed class Session : IDisposable
         AssemblyLineValues.Reset();
         MachineInformationValues.Reset();
         TransporterLineValues.Reset();
-        Engine.ResetAll();
-        Engine.Output = line => Log.WriteLine(line);
         commands = new Commands(Log);
         Scenes.Register();
         Engine.LoadScene(0);
@@ -47,7 +46,6 @@ public sealed class Session : IDisposable
     public string Run(params string[] lines)
     {
         Log = new StringWriter();
-        Engine.Output = line => Log.WriteLine(line);
         commands = new Commands(Log);
         foreach (string line in lines)
         {
@@ -61,6 +59,14 @@ public sealed class Session : IDisposable
 
     /// <summary>The command that taps the tile at (row, column).</summary>
     public static string Tap(int row, int column) => string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", column * Scenes.TileSize, -row * Scenes.TileSize);
+
+    /// <summary>Opens the upgrade list and buys the upgrade whose row shows the description.</summary>
+    public string Buy(string description)
+    {
+        Run("click UI/MenuUI/UPGRADE_BUTTON");
+        string path = Show().Split('\n').First(l => l.Contains(description)).Split('"')[0].Replace("[button]", "").Trim();
+        return Run("click " + path, "wait 0.1", "click UI/Panels/UpgradeList/CloseButton");
+    }
 
     public T Get<T>(string path) => Commands.Find(path).GetComponent<T>();
 

@@ -16,15 +16,6 @@ public class ShopTests
 
     private static Machine MachineRecord(string id) => MachineValues.Instance.machines.First(m => m.machineID == id);
 
-    /// <summary>Opens the upgrade list and clicks the row that shows the upgrade's description.</summary>
-    private static string Buy(Session s, string description)
-    {
-        s.Run("click UI/MenuUI/UPGRADE_BUTTON");
-        string shown = s.Show();
-        string path = shown.Split('\n').First(l => l.Contains(description)).Split('"')[0].Replace("[button]", "").Trim();
-        return s.Run("click " + path, "wait 0.1", "click UI/Panels/UpgradeList/CloseButton");
-    }
-
     /// <summary>Builds the machine of the build list row at each of the tiles.</summary>
     private static void Build(Session s, int row, params (int r, int c)[] tiles)
     {
@@ -85,8 +76,8 @@ public class ShopTests
         s.Economy.totalMoney = 1e6f;
         Build(s, 1, (2, 2));
         Build(s, 0, (2, 3));
-        Buy(s, "Rollers use 1 less electricity");
-        Buy(s, "Cutters cut 1s faster");
+        s.Buy("Rollers use 1 less electricity");
+        s.Buy("Cutters cut 1s faster");
 
         Assert.Equal(0f, s.Get<MachineController>("Machines/#0").electricityCost);
         Assert.Equal(2f, s.Get<MachineController>("Machines/#1").electricityCost);
@@ -102,21 +93,21 @@ public class ShopTests
         using Session s = new Session();
         s.Play();
         s.Economy.totalMoney = 1e7f;
-        Buy(s, "2 more starters per assembly line");
+        s.Buy("2 more starters per assembly line");
         Build(s, 0, (0, 0), (0, 1), (0, 2), (0, 3), (0, 4), (1, 0), (1, 1), (1, 2), (2, 0), (2, 1), (2, 2));
         Assert.Equal(10, s.Game.starterCount);
 
         s.Run(Session.Tap(0, 0), "click UI/Panels/StarterMachineUI/SpawnQuantity/UpButton");
         Assert.Contains("SpawnQuantity/Quantity: \"1\"", s.Show());
         s.Run("click UI/Panels/StarterMachineUI/CloseButton");
-        Buy(s, "Starters spawn 1 more resource (I)");
+        s.Buy("Starters spawn 1 more resource (I)");
         s.Run(Session.Tap(0, 0), "click UI/Panels/StarterMachineUI/SpawnQuantity/UpButton", "click UI/Panels/StarterMachineUI/SpawnQuantity/UpButton");
         Assert.Contains("SpawnQuantity/Quantity: \"2\"", s.Show());
         s.Run("click UI/Panels/StarterMachineUI/CloseButton");
 
         s.Game.isMaxTransporterInputs = true;
         s.Game.isMaxTransporterOutputs = true;
-        Buy(s, "5 more transporter inputs and outputs (I)");
+        s.Buy("5 more transporter inputs and outputs (I)");
         Assert.False(s.Game.isMaxTransporterInputs);
         Assert.False(s.Game.isMaxTransporterOutputs);
         Assert.Equal(25, UnityEngine.PlayerPrefs.GetInt("MAX_TRANSPORTER_INPUT"));

@@ -20,7 +20,7 @@ namespace UnityEngine
         internal const float FixedDeltaTime = 0.02f;
 
         /// <summary>Where Debug.Log, Application.OpenURL and the ad stand-in print.</summary>
-        internal static Action<string> Output = Console.WriteLine;
+        public static Action<string> Output = Console.WriteLine;
 
         private static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         private static readonly List<GameObject> roots = new List<GameObject>();
@@ -60,6 +60,18 @@ namespace UnityEngine
             {
                 assetMode = false;
             }
+        }
+
+        /// <summary>Clears the scene and the registries, as a new start of the program.</summary>
+        public static void ResetAll()
+        {
+            UnloadScene();
+            scenes.Clear();
+            Resources.Clear();
+            Input.touches = new Touch[0];
+            sceneToLoad = -1;
+            asyncLoad = null;
+            PlayerPrefs.Reload();
         }
 
         public static void LoadScene(int index)
@@ -620,6 +632,8 @@ namespace UnityEngine
         {
             assets.Add((path.TrimEnd('/'), asset));
         }
+
+        internal static void Clear() => assets.Clear();
 
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {

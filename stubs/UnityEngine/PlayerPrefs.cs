@@ -34,6 +34,8 @@ namespace UnityEngine
             }
         }
 
+        internal static void Reload() => store = null;
+
         public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
 
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
