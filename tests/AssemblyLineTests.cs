@@ -2,7 +2,6 @@
  * Jobs 17 and 18: assembly lines and the transporters between them, driven through the host's
  * scenes with the commands a player types.
  */
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,11 +14,10 @@ public class AssemblyLineTests
 
     private static TransporterLine Line(int id) => TransporterLineValues.Instance.transporterLines[id];
 
-    private static void Build(Session s, int row, params (int r, int c)[] tiles)
+    /// <summary>The starter at (r, c) spawns iron.</summary>
+    private static void SpawnIron(Session s, int r, int c)
     {
-        s.Run("click UI/MenuUI/BUILD_BUTTON", "click " + BuildList + "#" + row);
-        s.Run(tiles.Select(t => Session.Tap(t.r, t.c)).ToArray());
-        s.Run("click UI/EditFinishButtons/ConfirmEditButton", "wait 0.1");
+        s.Run(Session.Tap(r, c), "click UI/Panels/StarterMachineUI/Resource", "click UI/Panels/ResourceSelectionList/ScrollView/List/#1", "click UI/Panels/StarterMachineUI/CloseButton");
     }
 
     private static void ChooseLine(Session s, int index)
@@ -43,9 +41,9 @@ public class AssemblyLineTests
     /// <summary>A starter at (2, 1) spawning iron into a transporter input at (1, 1).</summary>
     private static void FeedInput(Session s)
     {
-        Build(s, Input, (1, 1));
-        Build(s, Starter, (2, 1));
-        s.Run(Session.Tap(2, 1), "click UI/Panels/StarterMachineUI/Resource", "click UI/Panels/ResourceSelectionList/ScrollView/List/#1", "click UI/Panels/StarterMachineUI/CloseButton");
+        s.Build(Input, (1, 1));
+        s.Build(Starter, (2, 1));
+        SpawnIron(s, 2, 1);
     }
 
     [Fact]
@@ -53,9 +51,9 @@ public class AssemblyLineTests
     {
         using Session s = new Session().Play();
         s.Economy.totalMoney = 1e6f;
-        Build(s, Seller, (1, 1));
-        Build(s, Starter, (3, 3));
-        s.Run(Session.Tap(3, 3), "click UI/Panels/StarterMachineUI/Resource", "click UI/Panels/ResourceSelectionList/ScrollView/List/#1", "click UI/Panels/StarterMachineUI/CloseButton");
+        s.Build(Seller, (1, 1));
+        s.Build(Starter, (3, 3));
+        SpawnIron(s, 3, 3);
         s.Run("click UI/MenuUI/UNLOCK_BUTTON", Session.Tap(6, 6), "click UI/EditFinishButtons/ConfirmEditButton", "wait 2.5");
         s.Run("click UI/MenuUI/ASSEMBLY_LINE_BUTTON");
         Assert.Contains(Lines + "NewAssemblyLine \"New line | 100K\"", s.Show());
@@ -95,12 +93,13 @@ public class AssemblyLineTests
     {
         using Session s = Rich();
         ChooseLine(s, 1);
-        Build(s, Seller, (4, 0));
+        s.Build(Seller, (4, 0));
         ChooseLine(s, 0);
-        Build(s, Starter, (5, 0));
-        Build(s, 1, (4, 0));
-        Build(s, Seller, (3, 0));
-        s.Run(Session.Tap(5, 0), "click UI/Panels/StarterMachineUI/Resource", "click UI/Panels/ResourceSelectionList/ScrollView/List/#1", "click UI/Panels/StarterMachineUI/CloseButton", "wait 8.5");
+        s.Build(Starter, (5, 0));
+        s.Build(1, (4, 0));
+        s.Build(Seller, (3, 0));
+        SpawnIron(s, 5, 0);
+        s.Run("wait 8.5");
         int floor = GameObject.FindGameObjectsWithTag("Resource").Length;
 
         ChooseLine(s, 1);
@@ -157,7 +156,7 @@ public class AssemblyLineTests
         Assert.Equal(3, Line(0).resources.Count);
 
         ChooseLine(s, 1);
-        Build(s, Output, (2, 1));
+        s.Build(Output, (2, 1));
         Assert.Equal(1, Line(0).output.assemblyLineId);
         s.Run("wait 0.5");
         string shown = s.Show();
@@ -172,7 +171,7 @@ public class AssemblyLineTests
     {
         using Session s = Rich(false);
         FeedInput(s);
-        Build(s, Output, (1, 3));
+        s.Build(Output, (1, 3));
         s.Run("wait 7");
         Assert.Equal(0, Line(0).output.assemblyLineId);
         Assert.True(Line(0).resources.Count <= 1);
@@ -200,7 +199,7 @@ public class AssemblyLineTests
     public void PanelStepsAmongFreeIdsAndBuildingOrDestroyingTakesOrFreesThem()
     {
         using Session s = Rich(false);
-        Build(s, Input, (1, 1), (1, 3));
+        s.Build(Input, (1, 1), (1, 3));
         s.Run(Session.Tap(1, 3), "click " + Panel + "DownButton");
         Assert.Contains(Panel + "Id: \"1\"", s.Show());
         s.Run("click " + Panel + "UpButton");
@@ -209,11 +208,11 @@ public class AssemblyLineTests
         Assert.True(Line(2).input.isPlaced);
         s.Run("click " + Panel + "CloseButton");
 
-        Build(s, Input, (1, 5));
+        s.Build(Input, (1, 5));
         Assert.True(Line(1).input.isPlaced);
         s.Run("click UI/MenuUI/DESTROY_BUTTON", Session.Tap(1, 1), "click UI/EditFinishButtons/ConfirmEditButton", "wait 0.1");
         Assert.False(Line(0).input.isPlaced);
-        Build(s, Input, (3, 3));
+        s.Build(Input, (3, 3));
         s.Run(Session.Tap(3, 3));
         Assert.Contains(Panel + "Id: \"0\"", s.Show());
     }

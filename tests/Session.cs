@@ -51,14 +51,23 @@ public sealed class Session : IDisposable
         {
             commands.Execute(line);
         }
-        Assert.DoesNotContain("error: ", Log.ToString());
-        return Log.ToString();
+        string printed = Log.ToString();
+        Assert.DoesNotContain("error: ", printed);
+        return printed;
     }
 
     public string Show() => commands.Show();
 
     /// <summary>The command that taps the tile at (row, column).</summary>
     public static string Tap(int row, int column) => string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", column * Scenes.TileSize, -row * Scenes.TileSize);
+
+    /// <summary>Builds the machine of the build list row at each of the tiles and confirms.</summary>
+    public void Build(int row, params (int r, int c)[] tiles)
+    {
+        Run("click UI/MenuUI/BUILD_BUTTON", "click UI/Panels/MachineBuildingList/ScrollView/List/#" + row);
+        Run(tiles.Select(t => Tap(t.r, t.c)).ToArray());
+        Run("click UI/EditFinishButtons/ConfirmEditButton", "wait 0.1");
+    }
 
     /// <summary>Opens the upgrade list and buys the upgrade whose row shows the description.</summary>
     public string Buy(string description)

@@ -10,26 +10,17 @@ public class ShopTests
     private const string Upgrades = "UI/Panels/UpgradeList/ScrollView/List/";
     private const string Blueprints = "UI/Panels/BlueprintList/ScrollView/List/";
     private const string BuildList = "UI/Panels/MachineBuildingList/ScrollView/List/";
-    private const string Confirm = "click UI/EditFinishButtons/ConfirmEditButton";
 
     private static Upgrade UpgradeRecord(string id) => UpgradeValues.Instance.upgrades.First(u => u.id == id);
 
     private static Machine MachineRecord(string id) => MachineValues.Instance.machines.First(m => m.machineID == id);
-
-    /// <summary>Builds the machine of the build list row at each of the tiles.</summary>
-    private static void Build(Session s, int row, params (int r, int c)[] tiles)
-    {
-        s.Run("click UI/MenuUI/BUILD_BUTTON", "click " + BuildList + "#" + row);
-        s.Run(tiles.Select(t => Session.Tap(t.r, t.c)).ToArray());
-        s.Run(Confirm, "wait 0.1");
-    }
 
     [Fact]
     public void BuyingAnUpgradeSpeedsUpBuiltStartersTakesThePriceRemovesTheRowAndIsSaved()
     {
         using Session s = new Session();
         s.Play();
-        Build(s, 0, (2, 2));
+        s.Build(0, (2, 2));
         s.Run("click UI/MenuUI/UPGRADE_BUTTON");
         string list = s.Show();
         Assert.Contains(Upgrades + "#0 \"Starters spawn 0.5s faster (I) | 500\"", list);
@@ -74,8 +65,8 @@ public class ShopTests
         using Session s = new Session();
         s.Play();
         s.Economy.totalMoney = 1e6f;
-        Build(s, 1, (2, 2));
-        Build(s, 0, (2, 3));
+        s.Build(1, (2, 2));
+        s.Build(0, (2, 3));
         s.Buy("Rollers use 1 less electricity");
         s.Buy("Cutters cut 1s faster");
 
@@ -94,7 +85,7 @@ public class ShopTests
         s.Play();
         s.Economy.totalMoney = 1e7f;
         s.Buy("2 more starters per assembly line");
-        Build(s, 0, (0, 0), (0, 1), (0, 2), (0, 3), (0, 4), (1, 0), (1, 1), (1, 2), (2, 0), (2, 1), (2, 2));
+        s.Build(0, (0, 0), (0, 1), (0, 2), (0, 3), (0, 4), (1, 0), (1, 1), (1, 2), (2, 0), (2, 1), (2, 2));
         Assert.Equal(10, s.Game.starterCount);
 
         s.Run(Session.Tap(0, 0), "click UI/Panels/StarterMachineUI/SpawnQuantity/UpButton");
@@ -134,8 +125,8 @@ public class ShopTests
         Assert.True(ResourceValues.Instance.GetResource("ENGINE").isUnlocked);
 
         s.Run("click UI/Panels/BlueprintList/CloseButton", "click UI/MenuUI/BUILD_BUTTON", "click " + BuildList + "#19", "click " + BuildList + "#5", "click UI/Panels/MachineBuildingList/CloseButton");
-        Build(s, 19, (2, 2));
-        Build(s, 5, (2, 3));
+        s.Build(19, (2, 2));
+        s.Build(5, (2, 3));
         s.Run(Session.Tap(2, 2), "click UI/Panels/CrafterMachineUI/Blueprint/Result");
         Assert.Contains("BlueprintSelectionList/ScrollView/List/#1 \"2 | Iron Gear | 1 | Gold Gear | 0 | None | Engine\"", s.Show());
         s.Run("click UI/Panels/BlueprintSelectionList/CloseButton", "click UI/Panels/CrafterMachineUI/CloseButton");
