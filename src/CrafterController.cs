@@ -13,6 +13,7 @@ public class CrafterController : MonoBehaviour
 
     private bool isCrafting;
     private float craftTime;
+    private Blueprint craftingBlueprint;
     private UIManager uiManager;
     private Transform moveToPoint;
     private Transform resourceSpawnPoint;
@@ -66,6 +67,8 @@ public class CrafterController : MonoBehaviour
     public void ClearInventory()
     {
         inventory.ClearInventory();
+        isCrafting = false;
+        craftTimer = 0;
     }
 
     private void CheckIfCanCraft()
@@ -89,6 +92,7 @@ public class CrafterController : MonoBehaviour
     private void Craft()
     {
         isCrafting = true;
+        craftingBlueprint = blueprintBeingCrafted;
     }
 
     private void UpdateUI()
@@ -98,14 +102,14 @@ public class CrafterController : MonoBehaviour
 
     private void DeployResource()
     {
-        foreach (Resource resource in blueprintBeingCrafted.Requirements)
+        foreach (Resource resource in craftingBlueprint.Requirements)
         {
             if(resource.id != "NONE")
             {
                 inventory.RemoveResourceFromInventory(resource.id, resource.quantity);
             }
         }
-        Resource craftedResource = blueprintBeingCrafted.Result;
+        Resource craftedResource = craftingBlueprint.Result;
 
         GameObject deployableResource = Instantiate(resourceGameobject, resourceSpawnPoint.position, resourceGameobject.transform.rotation);
 

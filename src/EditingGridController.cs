@@ -85,6 +85,7 @@ public class EditingGridController : MonoBehaviour
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
                 touchStarted = true;
+                touchTimer = 0;
             }
             // A touch that ends before selectionTouchTime counts as a tap, while longer holds such
             // as camera drags are dropped. The timer only advances after this check, so the frame
@@ -106,7 +107,7 @@ public class EditingGridController : MonoBehaviour
                         }
                     }
                 }
-                // Resetting on every touch end means each new touch is timed from zero.
+                // Resetting on every touch start and end means each new touch is timed from zero.
                 touchTimer = 0;
                 touchStarted = false;
             }

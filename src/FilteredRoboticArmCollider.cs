@@ -4,11 +4,13 @@ public class FilteredRoboticArmCollider : MonoBehaviour
 {
     public bool isColliding;
 
+    private int collidingCount;
+
     private void OnTriggerEnter2D(Collider2D col)
     {
         if (col.tag == "Resource")
         {
-            isColliding = true;
+            isColliding = ++collidingCount > 0;
         }
     }
 
@@ -16,7 +18,7 @@ public class FilteredRoboticArmCollider : MonoBehaviour
     {
         if (col.tag == "Resource")
         {
-            isColliding = false;
+            isColliding = --collidingCount > 0;
         }
     }
 }

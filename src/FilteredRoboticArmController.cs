@@ -42,12 +42,16 @@ public class FilteredRoboticArmController : MonoBehaviour
                 backToInitialRotation = new Quaternion();
                 backToInitialRotation.eulerAngles = new Vector3(0, 0, initialRotation);
                 transform.rotation = Quaternion.RotateTowards(transform.rotation, backToInitialRotation, rotationSpeed*Time.deltaTime);
-                if (transform.eulerAngles.z == initialRotation) {
+                if (transform.rotation == backToInitialRotation) {
                     RotationEnded();
                 }
             }
         }
     }
+    private void OnDestroy() {
+        Destroy(target);
+    }
+
     public void RotationEnded() {
         isRotating = false;
     }
@@ -78,7 +82,7 @@ public class FilteredRoboticArmController : MonoBehaviour
             resController.Remove(1);
 
             if (gameObject.transform.rotation.eulerAngles.z == 90 ||
-                gameObject.transform.rotation.eulerAngles.z == -90) {
+                gameObject.transform.rotation.eulerAngles.z == 270) {
                 resource.deployPosition.x = col.transform.position.x + 1.92f;
                 resource.deployPosition.y = col.transform.position.y;
             }

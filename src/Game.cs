@@ -53,16 +53,17 @@ public class Game : MonoBehaviour
             {
                 if (isPaused)
                 {
-                    data.SaveEverything();
                     AdjustTransporterResourceTimers();
+                    data.SaveEverything();
                 }
                 else
                 {
                     data.LoadPlayerInfo("PAUSED");
                 }
             }
-            catch
+            catch (System.Exception e)
             {
+                Debug.LogError(e);
             }
         }
     }
@@ -75,8 +76,9 @@ public class Game : MonoBehaviour
             AdjustTransporterResourceTimers();
             data.SaveEverything();
         }
-        catch
+        catch (System.Exception e)
         {
+            Debug.LogError(e);
         }
     }
 

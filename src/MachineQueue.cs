@@ -10,7 +10,7 @@ public class MachineQueue : MonoBehaviour
     public Queue queue = new Queue();
 
     public void AddToQueue(Resource res) {
-        if (queue.Count <= QUEUE_LIMIT) {
+        if (queue.Count < QUEUE_LIMIT) {
             queue.Enqueue(new Resource(res.value, res.cost, 1, res.isUnlocked, res.id, res.name, res.fromMachine, res.fromResource));
         }
     }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class OfflineMoneyGainedUIManager : MonoBehaviour
 {
-    private int offlineMoneyGained;
+    private long offlineMoneyGained;
 
     private Economy economy;
     private UIManager uiManager;
@@ -18,7 +18,7 @@ public class OfflineMoneyGainedUIManager : MonoBehaviour
 
     public void SetOfflineMoneyGainedValue(float value)
     {
-        offlineMoneyGained = (int) value;
+        offlineMoneyGained = (long) value;
 
         if (offlineMoneyGained <= 0)
         {
@@ -41,9 +41,9 @@ public class OfflineMoneyGainedUIManager : MonoBehaviour
 
     void HandleShowResult(ShowResult result)
     {
+        uiManager.SetIsUIOpen(true, "HANDLE_SHOW_RESULT");
         if (result == ShowResult.Finished)
         {
-            uiManager.SetIsUIOpen(true, "HANDLE_SHOW_RESULT");
             economy.AddValue(offlineMoneyGained, "OFFLINE_MONEY_GAINED");
             uiManager.CloseUI("OFFLINE_MONEY_GAINED");
         }

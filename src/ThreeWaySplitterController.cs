@@ -54,7 +54,7 @@ public class ThreeWaySplitterController : MonoBehaviour
         var quantity = resourceController.resource.quantity;
 
         // Control so the machine will not produce anything, and will not break
-        if (twoDirectionLimit != 0 || oneDirectionLimit != 0 )
+        if (twoDirectionLimit != 0 || oneDirectionLimit != 0 || threeDirectionLimit != 0)
         {
             var lResource = new Resource(resourceController.resource) { quantity = 0 };
             var rResource = new Resource(resourceController.resource) { quantity = 0 };

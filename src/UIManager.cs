@@ -627,7 +627,7 @@ public class UIManager : MonoBehaviour
     {
         offlineMoneyGained.GetComponent<OfflineMoneyGainedUIManager>().SetOfflineMoneyGainedValue(value);
         offlineMoneyGained.transform.GetChild(2).GetComponent<TextMeshProUGUI>().text =
-            Methods.TransformNumberToSuffixes((int) value, 1000);
+            Methods.TransformNumberToSuffixes((long) value, 1000);
         OpenUI("OFFLINE_MONEY_GAINED");
     }
 

@@ -182,10 +182,20 @@ public class ProductionTests
         Seen(waiting, "#0/Image RESOURCES_GOLD", "#0/Quantity: \"2\"", "#1/Image RESOURCES_COPPER_WIRE", "#1/Quantity: \"2\"");
         // Nothing was made before the second wire came in; the crafter uses two wires and one gold.
         Assert.DoesNotContain("CIRCUIT", waiting);
+        // Taking the blueprint away mid-craft still finishes the craft that started.
+        s.Run(C("CrafterMachineUI/Blueprint/Result"), C("BlueprintSelectionList/ScrollView/List/#0"));
         float money = s.Economy.totalMoney;
         Seen(s.Run("wait 5", "show"), "CIRCUIT x1 at (0, -0.96)", "Inventory/InventoryItem(Clone)/Quantity: \"1\"");
         Assert.Equal(money - 5, s.Economy.totalMoney);
-        Assert.DoesNotContain("Inventory/", s.Run(C("CrafterMachineUI/ClearInventoryButton"), "show"));
+        // Clearing the inventory mid-craft drops that craft with its inputs.
+        s.Run(C("CrafterMachineUI/Blueprint/Result"), C("BlueprintSelectionList/ScrollView/List/#1"), C("CrafterMachineUI/CloseButton"));
+        Starter(s, 4, 0, "Copper");
+        Starter(s, 1, 1, "Gold");
+        s.Run("wait 5");
+        Starter(s, 4, 0, "None");
+        Starter(s, 1, 1, "None");
+        Assert.DoesNotContain("Inventory/", s.Run("wait 5.5", Session.Tap(1, 0), C("CrafterMachineUI/ClearInventoryButton"), "show"));
+        Assert.DoesNotContain("CIRCUIT", s.Run("wait 5", "show"));
     }
 
     [Fact]

@@ -613,7 +613,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Output(message?.ToString());
-        internal static void LogError(object message) => Engine.Output("error: " + message);
+        public static void LogError(object message) => Engine.Output("error: " + message);
     }
 
     public static class Application

@@ -194,6 +194,13 @@ namespace UnityEngine
         }
 
         internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+
+        /// <summary>The same rotation, to within the engine's tolerance.</summary>
+        public static bool operator ==(Quaternion a, Quaternion b) => Angle(a, b) == 0f;
+        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
+
+        public override bool Equals(object other) => other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
+        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
     }
 
     public struct Color
