@@ -173,11 +173,15 @@ public class ProductionTests
         Seen(s.Run(C("BlueprintSelectionList/ScrollView/List/#1"), "show"), "Result \"Circuit\"", "Requirement1/Name: \"Copper Wire\"");
         s.Run(C("CrafterMachineUI/CloseButton"));
         // Each starter spawns twice, then stops: two copper wires and two gold reach the crafter.
-        Starter(s, 4, 0, "Copper");
-        Starter(s, 1, 1, "Gold");
-        s.Run("wait 5");
-        Starter(s, 4, 0, "None");
-        Starter(s, 1, 1, "None");
+        void Feed()
+        {
+            Starter(s, 4, 0, "Copper");
+            Starter(s, 1, 1, "Gold");
+            s.Run("wait 5");
+            Starter(s, 4, 0, "None");
+            Starter(s, 1, 1, "None");
+        }
+        Feed();
         string waiting = s.Run("wait 5.5", Session.Tap(1, 0), "show");
         Seen(waiting, "#0/Image RESOURCES_GOLD", "#0/Quantity: \"2\"", "#1/Image RESOURCES_COPPER_WIRE", "#1/Quantity: \"2\"");
         // Nothing was made before the second wire came in; the crafter uses two wires and one gold.
@@ -189,11 +193,7 @@ public class ProductionTests
         Assert.Equal(money - 5, s.Economy.totalMoney);
         // Clearing the inventory mid-craft drops that craft with its inputs.
         s.Run(C("CrafterMachineUI/Blueprint/Result"), C("BlueprintSelectionList/ScrollView/List/#1"), C("CrafterMachineUI/CloseButton"));
-        Starter(s, 4, 0, "Copper");
-        Starter(s, 1, 1, "Gold");
-        s.Run("wait 5");
-        Starter(s, 4, 0, "None");
-        Starter(s, 1, 1, "None");
+        Feed();
         Assert.DoesNotContain("Inventory/", s.Run("wait 5.5", Session.Tap(1, 0), C("CrafterMachineUI/ClearInventoryButton"), "show"));
         Assert.DoesNotContain("CIRCUIT", s.Run("wait 5", "show"));
     }
