@@ -1,5 +1,5 @@
 /*
- * Jobs 17 and 18: assembly lines and the transporters between them, driven through the host's
+ * Assembly lines and the transporters between them, driven through the host's
  * scenes with the commands a player types.
  */
 using UnityEngine;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 4 to 8: build, unlock machine types, destroy, move and rotate, unlock tiles.</summary>
+/// <summary>Build, unlock machine types, destroy, move and rotate, unlock tiles.</summary>
 public class EditingTests
 {
     private const string List = "UI/Panels/MachineBuildingList/ScrollView/List/";

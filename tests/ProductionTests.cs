@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9 to 13 and 22: the production line, the machine panels, routing and pause.</summary>
+/// <summary>The production line, the machine panels, routing and pause.</summary>
 public class ProductionTests
 {
     /// <summary>Each expected text appears in what was shown, at least as often as it is listed.</summary>

@@ -1,5 +1,5 @@
 /*
- * Jobs 1, 19 and 21: loading screen, save and load with the money earned away, background,
+ * Loading screen, save and load with the money earned away, background,
  * periodic save, sound and restart; then the rules these rest on.
  */
 using System;

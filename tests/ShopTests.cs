@@ -1,5 +1,5 @@
 /*
- * Jobs 14 to 16: the upgrade shop, the blueprint shop and the information list, driven through the
+ * The upgrade shop, the blueprint shop and the information list, driven through the
  * host's scenes with the commands a player types.
  */
 using System.Linq;

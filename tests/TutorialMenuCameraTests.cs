@@ -1,5 +1,5 @@
 /*
- * Jobs 2, 3, 20 and 23: the text and guided tutorials, the side menu's bonus, rate and follow
+ * The text and guided tutorials, the side menu's bonus, rate and follow
  * buttons with the ad stand-in, and the camera's pan and zoom; then the rules they rest on.
  */
 using UnityEngine;
