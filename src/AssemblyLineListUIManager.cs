@@ -26,13 +26,13 @@ public class AssemblyLineListUIManager : MonoBehaviour
         }
 
         // Calculate cost
-        string num1 = "1";
+        string multiplier = "1";
         for (int i = 1; i <= AssemblyLineValues.Instance.assemblyLines.Count; i++)
         {
-            num1 += "0";
+            multiplier += "0";
         }
 
-        currentCost = baseCost * float.Parse(num1);
+        currentCost = baseCost * float.Parse(multiplier);
         newAssemblyLine.transform.GetChild(1).GetComponent<Text>().text = Methods.TransformNumberToSuffixes(currentCost, 1000);
 
         transform.GetChild(1).GetComponent<ScrollRect>().normalizedPosition = new Vector2(0, 1);
@@ -52,13 +52,13 @@ public class AssemblyLineListUIManager : MonoBehaviour
             economy.SubtractValue(currentCost, "NEW_ASSEMBLY_LINE");
 
             // Calculate new cost
-            string num1 = "1";
+            string multiplier = "1";
             for (int i = 1; i <= AssemblyLineValues.Instance.assemblyLines.Count; i++)
             {
-                num1 += "0";
+                multiplier += "0";
             }
 
-            currentCost = baseCost * float.Parse(num1);
+            currentCost = baseCost * float.Parse(multiplier);
             this.newAssemblyLine.transform.GetChild(1).GetComponent<Text>().text = Methods.TransformNumberToSuffixes(currentCost, 1000);
         }
     }

@@ -39,10 +39,10 @@ public class Destroy : MonoBehaviour
                     break;
 
                 case "TRANSPORTER_INPUT":
-                    Transporter busInputToDestroy =
+                    Transporter transporterInputToDestroy =
                         machineToDestroy.GetComponent<TransporterController>().transporter;
-                    busInputToDestroy.isPlaced = false;
-                    busInputToDestroy.assemblyLineId = -1;
+                    transporterInputToDestroy.isPlaced = false;
+                    transporterInputToDestroy.assemblyLineId = -1;
                     game.transporterInputCount--;
                     if (game.transporterInputCount < PlayerPrefs.GetInt("MAX_TRANSPORTER_INPUT"))
                     {
@@ -51,10 +51,10 @@ public class Destroy : MonoBehaviour
                     break;
 
                 case "TRANSPORTER_OUTPUT":
-                    Transporter busOutputToDestroy =
+                    Transporter transporterOutputToDestroy =
                         machineToDestroy.GetComponent<TransporterController>().transporter;
-                    busOutputToDestroy.isPlaced = false;
-                    busOutputToDestroy.assemblyLineId = -1;
+                    transporterOutputToDestroy.isPlaced = false;
+                    transporterOutputToDestroy.assemblyLineId = -1;
                     game.transporterOutputCount--;
                     if (game.transporterOutputCount < PlayerPrefs.GetInt("MAX_TRANSPORTER_OUTPUT"))
                     {

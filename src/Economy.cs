@@ -16,7 +16,7 @@ public class Economy : MonoBehaviour
     public Color modeActionMoneyAdd;
     public Color modeActionMoneySubtract;
 
-    private float unlockMoney = 0f;
+    private float actionModeMoney = 0f;
 
     private UIManager uiManager;
     private Game gameComponent;
@@ -59,14 +59,14 @@ public class Economy : MonoBehaviour
 
     public void SubtractActionModeValue()
     {
-        SubtractValue(unlockMoney, "ACTION_MODE_VALUE");
-        unlockMoney = 0f;
+        SubtractValue(actionModeMoney, "ACTION_MODE_VALUE");
+        actionModeMoney = 0f;
     }
 
     public void AddActionModeValue()
     {
-        AddValue((unlockMoney * destroyReturnPercentage), "ACTION_MODE_VALUE");
-        unlockMoney = 0f;
+        AddValue((actionModeMoney * destroyReturnPercentage), "ACTION_MODE_VALUE");
+        actionModeMoney = 0f;
     }
 
     public void AddValue(float value, string type)
@@ -83,7 +83,7 @@ public class Economy : MonoBehaviour
 
     public void UpdateUnlockCost(int count)
     {
-        unlockMoney = 0f;
+        actionModeMoney = 0f;
         int unlockAmount = game.GetComponent<Unlock>().unlockCount;
 
         for (int i = 1; i <= count; i++)
@@ -92,15 +92,15 @@ public class Economy : MonoBehaviour
 
             if (assemblyLineMultiplier != 0)
             {
-                unlockMoney += unlockBaseCost * (unlockAmount + i) * assemblyLineMultiplier;
+                actionModeMoney += unlockBaseCost * (unlockAmount + i) * assemblyLineMultiplier;
             }
             else
             {
-                unlockMoney += unlockBaseCost * (unlockAmount + i);
+                actionModeMoney += unlockBaseCost * (unlockAmount + i);
             }
         }
 
-        modeActionMoneyValue = unlockMoney;
+        modeActionMoneyValue = actionModeMoney;
         var modeActionMoneyText = modeActionMoney.transform.GetChild(0).GetComponent<Text>();
         modeActionMoneyText.text = "-" + modeActionMoneyValue.TransformNumberToSuffixes(100_000);
         modeActionMoneyText.color = modeActionMoneySubtract;
@@ -110,7 +110,7 @@ public class Economy : MonoBehaviour
 
     public void UpdateBuildCost(int count)
     {
-        unlockMoney = 0f;
+        actionModeMoney = 0f;
         var machineID = game.GetComponent<Build>().machineID;
 
         float buildCost = MachineValues
@@ -120,9 +120,9 @@ public class Economy : MonoBehaviour
             .Select(machine => machine.buildCost)
             .First();
 
-        unlockMoney = buildCost * count;
+        actionModeMoney = buildCost * count;
 
-        modeActionMoneyValue = unlockMoney;
+        modeActionMoneyValue = actionModeMoney;
         var modeActionMoneyText = modeActionMoney.transform.GetChild(0).GetComponent<Text>();
         modeActionMoneyText.text = "-" + modeActionMoneyValue.TransformNumberToSuffixes(100_000);
         modeActionMoneyText.color = modeActionMoneySubtract;
@@ -132,7 +132,7 @@ public class Economy : MonoBehaviour
 
     public void UpdateDestroyMoneyGained(Vector2[] selectedPos)
     {
-        unlockMoney = 0f;
+        actionModeMoney = 0f;
         GameObject[] machinesInGame = GameObject.FindGameObjectsWithTag("Machine");
 
         foreach (Vector2 pos in selectedPos)
@@ -142,7 +142,7 @@ public class Economy : MonoBehaviour
                 .Select(machine => machine.GetComponent<MachineController>().machineId)
                 .First();
 
-            unlockMoney += MachineValues
+            actionModeMoney += MachineValues
                 .Instance
                 .machines
                 .Where(machine => machine.machineID == id)
@@ -150,7 +150,7 @@ public class Economy : MonoBehaviour
                 .First();
         }
 
-        modeActionMoneyValue = unlockMoney;
+        modeActionMoneyValue = actionModeMoney;
         var modeActionMoneyText = modeActionMoney.transform.GetChild(0).GetComponent<Text>();
         modeActionMoneyText.text = "+" + (modeActionMoneyValue * destroyReturnPercentage).TransformNumberToSuffixes(100_000);
         modeActionMoneyText.color = modeActionMoneyAdd;
@@ -159,7 +159,7 @@ public class Economy : MonoBehaviour
     public void ResetCost()
     {
         modeActionMoneyValue = 0f;
-        unlockMoney = 0;
+        actionModeMoney = 0;
     }
 
     private void CheckIfCanConfirm()

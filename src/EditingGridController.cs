@@ -54,8 +54,8 @@ public class EditingGridController : MonoBehaviour
         selectedPositions = new List<Vector2>();
 
         // Unselecciona todos los bloques si estaban en juegos anteriores.
-        GameObject[] UnlockedBlocks = GameObject.FindGameObjectsWithTag("EditingGridElement");
-        foreach (GameObject block in UnlockedBlocks)
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("EditingGridElement");
+        foreach (GameObject block in blocks)
         {
             if (block.GetComponent<EditingGridElement>().isSelected)
             {

@@ -13,8 +13,8 @@ public class MachineBuildListUIManager : MonoBehaviour
     {
         machines = GameObject.Find("Game").GetComponent<Build>().machines.ToArray();
 
-        Machine[] blueprintsOrdered = MachineValues.Instance.machines.OrderBy(m => m.unlockCost).ToArray();
-        foreach (Machine m in blueprintsOrdered)
+        Machine[] machinesOrdered = MachineValues.Instance.machines.OrderBy(m => m.unlockCost).ToArray();
+        foreach (Machine m in machinesOrdered)
         {
             GameObject new_item = (GameObject)Instantiate(buildListItem, buildListItem.transform.position, buildListItem.transform.rotation);
             new_item.transform.SetParent(list.transform, false);

@@ -53,8 +53,8 @@ public class MenuUIManager : MonoBehaviour
 
     public void ActivateButtons()
     {
-        int language = transform.childCount;
-        for (int i = 0; i < language; i++)
+        int childCount = transform.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             transform.GetChild(i).gameObject.GetComponent<UnityEngine.UI.Button>().interactable = true;
         }
@@ -67,8 +67,8 @@ public class MenuUIManager : MonoBehaviour
 
     public void DeactivateButtons(string exceptionId)
     {
-        int language = transform.childCount;
-        for (int i = 0; i < language; i++)
+        int childCount = transform.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             GameObject child = transform.GetChild(i).gameObject;
             if (child.name != exceptionId)

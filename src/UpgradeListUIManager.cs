@@ -20,9 +20,9 @@ public class UpgradeListUIManager : MonoBehaviour
         game = GameObject.Find("Game").GetComponent<Game>();
         economy = GameObject.Find("Game").GetComponent<Economy>();
 
-        Upgrade[] tempUpgr = UpgradeValues.Instance.upgrades.OrderBy(u => u.cost).ToArray();
+        Upgrade[] upgradesOrdered = UpgradeValues.Instance.upgrades.OrderBy(u => u.cost).ToArray();
 
-        foreach (Upgrade upgr in tempUpgr)
+        foreach (Upgrade upgr in upgradesOrdered)
         {
             if (!upgr.isUnlocked)
             {

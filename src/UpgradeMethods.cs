@@ -21,8 +21,8 @@ public static class UpgradeMethods
     {
         GameObject gameObject = GameObject.Find("Game");
 
-        int starterCount = PlayerPrefs.GetInt("MAX_STARTERS");
-        PlayerPrefs.SetInt("MAX_STARTERS", starterCount + value);
+        int maxStarters = PlayerPrefs.GetInt("MAX_STARTERS");
+        PlayerPrefs.SetInt("MAX_STARTERS", maxStarters + value);
 
         gameObject.GetComponent<Game>().SetIsMaxStarters(false);
 
@@ -31,8 +31,8 @@ public static class UpgradeMethods
 
     public static void IncreaseStarterSpawn(int value)
     {
-        int starterCount = PlayerPrefs.GetInt("STARTER_SPAWN");
-        PlayerPrefs.SetInt("STARTER_SPAWN", starterCount + value);
+        int starterSpawn = PlayerPrefs.GetInt("STARTER_SPAWN");
+        PlayerPrefs.SetInt("STARTER_SPAWN", starterSpawn + value);
 
         SaveValues();
     }
@@ -41,10 +41,10 @@ public static class UpgradeMethods
     {
         Game game = GameObject.Find("Game").GetComponent<Game>();
 
-        int transporterInputCount = PlayerPrefs.GetInt("MAX_TRANSPORTER_INPUT");
-        int transporterOutputCount = PlayerPrefs.GetInt("MAX_TRANSPORTER_OUTPUT");
-        PlayerPrefs.SetInt("MAX_TRANSPORTER_INPUT", transporterInputCount + value);
-        PlayerPrefs.SetInt("MAX_TRANSPORTER_OUTPUT", transporterOutputCount + value);
+        int maxTransporterInputs = PlayerPrefs.GetInt("MAX_TRANSPORTER_INPUT");
+        int maxTransporterOutputs = PlayerPrefs.GetInt("MAX_TRANSPORTER_OUTPUT");
+        PlayerPrefs.SetInt("MAX_TRANSPORTER_INPUT", maxTransporterInputs + value);
+        PlayerPrefs.SetInt("MAX_TRANSPORTER_OUTPUT", maxTransporterOutputs + value);
 
         game.isMaxTransporterInputs = false;
         game.isMaxTransporterOutputs = false;

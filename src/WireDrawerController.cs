@@ -6,7 +6,7 @@ public class WireDrawerController : MonoBehaviour
 {
     public float drawTimer;
     public Game game;
-    public Resource resourceBeingDrowned;
+    public Resource resourceBeingDrawn;
     public GameObject resourceGameobject;
     public MachineQueue queue;
 
@@ -66,11 +66,11 @@ public class WireDrawerController : MonoBehaviour
             if (queue.QueueSize() > 0)
             {
                 isDrawing = true;
-                resourceBeingDrowned = queue.NextResourceInQueue();
+                resourceBeingDrawn = queue.NextResourceInQueue();
             }
             else
             {
-                resourceBeingDrowned = null;
+                resourceBeingDrawn = null;
             }
         }
 
@@ -79,11 +79,11 @@ public class WireDrawerController : MonoBehaviour
 
     void DeployResource()
     {
-        var newResource = ResourceValues.Instance.resources.Where(res => res.fromResource == resourceBeingDrowned.id && res.fromMachine == "WIRE_DRAWER").FirstOrDefault();
+        var newResource = ResourceValues.Instance.resources.Where(res => res.fromResource == resourceBeingDrawn.id && res.fromMachine == "WIRE_DRAWER").FirstOrDefault();
 
         if (newResource == null)
         {
-            newResource = ResourceValues.Instance.resources.Where(res => res.id == resourceBeingDrowned.id).First();
+            newResource = ResourceValues.Instance.resources.Where(res => res.id == resourceBeingDrawn.id).First();
         }
 
         GameObject g = Instantiate(resourceGameobject, resourceSpawnPoint.position, resourceGameobject.transform.rotation);

@@ -34,8 +34,8 @@ public class WireDrawerMachineUIManager : MonoBehaviour
 
     public void UpdateUI()
     {
-        SetCutInformation();
-        SetCutQueue();
+        SetDrawInformation();
+        SetDrawQueue();
         SetTimeAndCost();
     }
 
@@ -49,21 +49,21 @@ public class WireDrawerMachineUIManager : MonoBehaviour
     /// Child 0 holds two slots, input first and output second. Each slot is an Image with a Text
     /// child that shows the resource name.
     /// </summary>
-    private void SetCutInformation()
+    private void SetDrawInformation()
     {
-        Resource resBeingDrowned = machine.GetComponent<WireDrawerController>().resourceBeingDrowned;
+        Resource resBeingDrawn = machine.GetComponent<WireDrawerController>().resourceBeingDrawn;
         Transform resources = transform.GetChild(0);
 
-        if (resBeingDrowned != null)
+        if (resBeingDrawn != null)
         {
-            Resource resourceBeingDrowned = ResourceValues.Instance.resources.Where(res => res.id == resBeingDrowned.id).FirstOrDefault();
+            Resource resourceBeingDrawn = ResourceValues.Instance.resources.Where(res => res.id == resBeingDrawn.id).FirstOrDefault();
             // The output is the resource that the WIRE_DRAWER machine makes from this input. If
             // none is found, for example for an input with no wire form, both slots show the
             // input.
-            Resource resourceResult = ResourceValues.Instance.resources.Where(res => res.fromResource == resBeingDrowned.id && res.fromMachine == "WIRE_DRAWER").FirstOrDefault();
+            Resource resourceResult = ResourceValues.Instance.resources.Where(res => res.fromResource == resBeingDrawn.id && res.fromMachine == "WIRE_DRAWER").FirstOrDefault();
 
-            resources.GetChild(0).GetComponent<Image>().sprite = game.resourceSprites.Where(s => s.name == "RESOURCES_" + resourceBeingDrowned.id).FirstOrDefault();
-            resources.GetChild(0).GetChild(0).GetComponent<Text>().text = resourceBeingDrowned.name;
+            resources.GetChild(0).GetComponent<Image>().sprite = game.resourceSprites.Where(s => s.name == "RESOURCES_" + resourceBeingDrawn.id).FirstOrDefault();
+            resources.GetChild(0).GetChild(0).GetComponent<Text>().text = resourceBeingDrawn.name;
 
             if (resourceResult != null)
             {
@@ -72,8 +72,8 @@ public class WireDrawerMachineUIManager : MonoBehaviour
             }
             else
             {
-                resources.GetChild(1).GetComponent<Image>().sprite = game.resourceSprites.Where(s => s.name == "RESOURCES_" + resourceBeingDrowned.id).FirstOrDefault();
-                resources.GetChild(1).GetChild(0).GetComponent<Text>().text = resourceBeingDrowned.name;
+                resources.GetChild(1).GetComponent<Image>().sprite = game.resourceSprites.Where(s => s.name == "RESOURCES_" + resourceBeingDrawn.id).FirstOrDefault();
+                resources.GetChild(1).GetChild(0).GetComponent<Text>().text = resourceBeingDrawn.name;
             }
         }
         else
@@ -85,7 +85,7 @@ public class WireDrawerMachineUIManager : MonoBehaviour
         }
     }
 
-    private void SetCutQueue()
+    private void SetDrawQueue()
     {
         // Slot i shows the i-th queued resource. The loop reads five entries, so it relies on an
         // array of five, with null marking an empty slot.
