@@ -194,9 +194,8 @@ public class BlueprintValues
     /// </summary>
     private Resource GetResource(string id)
     {
-        Resource tempRes = ResourceValues.Instance.GetResource(id);
+        Resource resource = ResourceValues.Instance.GetResource(id);
 
-        Resource res = new Resource(tempRes.value, tempRes.cost, tempRes.quantity, tempRes.isUnlocked, tempRes.id, tempRes.name, tempRes.fromMachine, tempRes.fromResource);
-        return res;
+        return new Resource(resource.value, resource.cost, resource.quantity, resource.isUnlocked, resource.id, resource.name, resource.fromMachine, resource.fromResource);
     }
 }

@@ -238,8 +238,6 @@ public class EditingGridElement : MonoBehaviour
             index = 0;
         }
 
-        int arrayIndex = (int)index;
-
-        return arrayIndex;
+        return (int)index;
     }
 }

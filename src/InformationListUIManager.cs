@@ -18,7 +18,7 @@ public class InformationListUIManager : MonoBehaviour
 
         foreach (Machine machine in MachineValues.Instance.machines)
         {
-            GameObject new_item = (GameObject)Instantiate(item, item.transform.position, item.transform.rotation);
+            GameObject new_item = Instantiate(item, item.transform.position, item.transform.rotation);
             new_item.transform.SetParent(list.transform, false);
             new_item.transform.localScale = new Vector3(1f, 1f, 1f);
             Sprite sprite = machines.Where(m => m.GetComponent<MachineController>().machineId == machine.machineID).Select(m => m.GetComponent<SpriteRenderer>().sprite).FirstOrDefault();
@@ -27,7 +27,7 @@ public class InformationListUIManager : MonoBehaviour
 
         foreach (Resource resource in ResourceValues.Instance.resources)
         {
-            GameObject new_item = (GameObject)Instantiate(item, item.transform.position, item.transform.rotation);
+            GameObject new_item = Instantiate(item, item.transform.position, item.transform.rotation);
             new_item.transform.SetParent(list.transform, false);
             new_item.transform.localScale = new Vector3(1f, 1f, 1f);
             Sprite sprite = game.resourceSprites.Where(s => s.name == "RESOURCES_" + resource.id).First();

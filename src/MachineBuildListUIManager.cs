@@ -16,7 +16,7 @@ public class MachineBuildListUIManager : MonoBehaviour
         Machine[] machinesOrdered = MachineValues.Instance.machines.OrderBy(m => m.unlockCost).ToArray();
         foreach (Machine m in machinesOrdered)
         {
-            GameObject new_item = (GameObject)Instantiate(buildListItem, buildListItem.transform.position, buildListItem.transform.rotation);
+            GameObject new_item = Instantiate(buildListItem, buildListItem.transform.position, buildListItem.transform.rotation);
             new_item.transform.SetParent(list.transform, false);
             new_item.transform.localScale = new Vector3(1f, 1f, 1f);
 

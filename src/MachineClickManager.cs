@@ -29,7 +29,7 @@ public class MachineClickManager : MonoBehaviour
 
                 case TouchPhase.Ended:
                     if (touchTimer < selectionTouchTime) {
-                        Vector2 touchedPoint = Camera.main.ScreenToWorldPoint((Vector3)Input.GetTouch(0).position);
+                        Vector2 touchedPoint = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
                         RaycastHit2D[] hitInformations = Physics2D.RaycastAll(touchedPoint, Camera.main.transform.forward);
                         if (hitInformations.Length == 1) {
                             if (hitInformations[0].transform.tag == "Machine" && hitInformations[0].collider != null && hitInformations[0].collider.GetType() == typeof(BoxCollider2D)) {

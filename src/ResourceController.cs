@@ -74,7 +74,7 @@ public class ResourceController : MonoBehaviour
             }
         }
 
-        lastPosition = (Vector2)this.transform.position;
+        lastPosition = this.transform.position;
     }
 
     public void Move(Vector3 movingToPosition)

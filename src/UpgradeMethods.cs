@@ -5,14 +5,14 @@ public static class UpgradeMethods
 {
     public static void DecreaseElectricityCostByValue(string machineID, float value)
     {
-        int index = MachineValues.Instance.machines.ToList().FindIndex(m => m.machineID == machineID);
+        int index = MachineValues.Instance.machines.FindIndex(m => m.machineID == machineID);
         MachineValues.Instance.machines[index].electricityCost -= value;
         SaveValues();
     }
 
     public static void DecreaseActionTimeByValue(string machineID, float value)
     {
-        int index = MachineValues.Instance.machines.ToList().FindIndex(m => m.machineID == machineID);
+        int index = MachineValues.Instance.machines.FindIndex(m => m.machineID == machineID);
         MachineValues.Instance.machines[index].actionTime -= value;
         SaveValues();
     }
