@@ -71,7 +71,7 @@ public class HydraulicPressMachineUIManager : MonoBehaviour
     private void SetPressQueue()
     {
         int maximumDisplayeableInQueue = 5;
-        Resource[] resourcesInQueue = machine.GetComponent<MachineQueue>().GetNextResourcesInQueue(5);
+        Resource[] resourcesInQueue = machine.GetComponent<MachineQueue>().GetNextResourcesInQueue(maximumDisplayeableInQueue);
         for (int r = 0; r < maximumDisplayeableInQueue; r++)
         {
             if (resourcesInQueue[r] != null)
