@@ -194,8 +194,6 @@ public class BlueprintValues
     /// </summary>
     private Resource GetResource(string id)
     {
-        Resource resource = ResourceValues.Instance.GetResource(id);
-
-        return new Resource(resource.value, resource.cost, resource.quantity, resource.isUnlocked, resource.id, resource.name, resource.fromMachine, resource.fromResource);
+        return new Resource(ResourceValues.Instance.GetResource(id));
     }
 }
