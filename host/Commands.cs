@@ -97,7 +97,7 @@ public class Commands
         return current;
     }
 
-    private static Vector2 ToScreen(Vector2 world) => Camera.main.WorldToScreenPoint(world);
+    private static Vector2 ToScreen(Vector2 world) => Camera.main != null ? Camera.main.WorldToScreenPoint(world) : throw new ArgumentException("no camera yet");
 
     private static Touch Finger(int id, Vector2 position, Vector2 delta, TouchPhase phase)
     {

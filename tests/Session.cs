@@ -18,10 +18,10 @@ public sealed class Session : IDisposable
     public StringWriter Log = new StringWriter();
     private Commands commands;
 
-    public Session(string savePath = null)
+    public Session(string savePath = null, string wait = "wait 1")
     {
         SavePath = savePath ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
-        Start();
+        Start(wait);
     }
 
     /// <summary>A new run of the program on the same save file: loading screen, then the game (after the wait).</summary>

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 public class StartTests
@@ -20,5 +21,15 @@ public class StartTests
         session.Run("quit");
         session.Start();
         Assert.Contains("SELLER row 0 col 0", session.Show());
+    }
+
+    [Fact]
+    public void TapOrDragOnTheLoadingScreenIsRefusedAndTheGameStillLoads()
+    {
+        using Session session = new Session(wait: "wait 0");
+        Assert.Throws<ArgumentException>(() => session.Run("tap 0 0"));
+        Assert.Throws<ArgumentException>(() => session.Run("drag 0 0 1 1"));
+        session.Run("wait 2");
+        Assert.Contains("money: 1000", session.Show());
     }
 }
